@@ -1,0 +1,11 @@
+namespace Talsalor
+{
+    public enum PlatformType
+    {
+        /// <summary>
+        /// Target platforms; members are referenced by name.
+        /// </summary>
+        ANDROID,
+        IOS
+    }
+}

@@ -1,0 +1,5 @@
+using Android.Views;
+
+namespace Talsalor.Droid.Helpers {
+    public delegate void ActionBarDrawerChangedEventHandler(object s, ActionBarDrawerEventArgs e);
+}

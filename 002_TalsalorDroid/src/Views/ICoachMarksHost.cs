@@ -1,0 +1,10 @@
+using AndroidView = Android.Views.View;
+
+namespace Talsalor.Droid.Views
+{
+    interface ICoachMarksHost
+    {
+        void AddCoachMarks(AndroidView coachMarks);
+        void ClearCoachMarks();
+    }
+}

@@ -1,0 +1,9 @@
+using AndroidView = Android.Views.View;
+
+namespace Talsalor.Droid.Views
+{
+    interface IHandleBack
+    {
+        bool HandleBack ();
+    }
+}
