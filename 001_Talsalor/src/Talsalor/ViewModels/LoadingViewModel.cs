@@ -205,7 +205,7 @@ namespace Talsalor.ViewModels
                     logger.Debug("LoadingViewModel.PerformAuthenticate.ShowViewModel<AccountHomeViewModel>");
                     ShowViewModel<AccountHomeViewModel>(true);
                     InFlight = false;
-                    Analytics.Client.Track (AccountInfo.Parent.Id.ToString (), AnalyticsEventNames.AppOpened, new Properties (), new Segment.Model.Options ().SetContext (TalsalorTrackingContext.Instance));
+                    Analytics.Client.Track (AccountInfo.Parent.Id.ToString (), AnalyticsEventNames.AppOpened, new Segment.Model.Properties (), new Segment.Model.Options ().SetContext (TalsalorTrackingContext.Instance));
                 }
                 else
                 {
@@ -227,7 +227,7 @@ namespace Talsalor.ViewModels
                     ShowViewModel<FirstViewModel>(true);
                     InFlight = false;
                 }
-                Analytics.Client.Track (LoadingViewModel.noParentId, AnalyticsEventNames.AppOpened, new Properties (), new Segment.Model.Options ().SetContext (TalsalorTrackingContext.Instance));
+                Analytics.Client.Track (LoadingViewModel.noParentId, AnalyticsEventNames.AppOpened, new Segment.Model.Properties (), new Segment.Model.Options ().SetContext (TalsalorTrackingContext.Instance));
 
             }
             logger.Debug("EXIT:LoadingViewModel.PerformAuthenticate");

@@ -99,6 +99,14 @@ namespace com.talsalor.http
             }
         }
 
+        public async Task<Tuple<Parent, Child, Limit>> getAccount(string email, string password, Guid parentId, Guid childId, Guid limitId)
+        {
+            var account = await getAccount(email, password);
+            var limit = JsonConvert.DeserializeObject<Limit>((await Client.Get(BasePath + "/parent/" + parentId.ToString() +
+                "/child/" + childId.ToString() + "/limit/" + limitId.ToString(), email, password)).Item2);
+            return new Tuple<Parent, Child, Limit>(account.Parent, account.Child, limit);
+        }
+
         public async Task<Limit> updateLimit(string email, string password,
             Guid parentId, Guid childId, Guid limitId, Limit limit)
         {

@@ -174,8 +174,8 @@ namespace com.talsalor.http
         {
             SignatureEncoder encoder = new SignatureEncoder();
             string shortDate = encoder.getShortDate(DateHelper.NowISO8601());
-            string signature = "Signature=\"" +  encoder.getSignature(SecretKey, request) + "\"";
             string signedHeaders = "SignedHeaders=\"" + encoder.getSignedHeaders(request) + "\"";
+            string signature = "Signature=\"" +  encoder.getSignature(SecretKey, request) + "\"";
             string credentials = "Credential=\"" + SecretKeyID + "/" + shortDate + CREDENTIAL_SUFFIX;
             string authString = credentials + ", " +  signedHeaders + ", " + signature;
             return new AuthenticationHeaderValue(SignatureEncoder.AUTH_SCHEME, authString);

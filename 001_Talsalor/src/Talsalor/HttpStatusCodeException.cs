@@ -1,0 +1,16 @@
+using System.Net;
+using System.Net.Http;
+
+namespace Talsalor
+{
+    public class HttpStatusCodeException : HttpRequestException
+    {
+        public HttpStatusCodeException(HttpStatusCode statusCode, string message)
+            : base(message)
+        {
+            StatusCode = statusCode;
+        }
+
+        public new HttpStatusCode StatusCode { get; private set; }
+    }
+}

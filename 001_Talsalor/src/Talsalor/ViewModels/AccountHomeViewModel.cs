@@ -1,0 +1,11 @@
+using Cirrious.MvvmCross.ViewModels;
+
+namespace Talsalor.ViewModels
+{
+    public class AccountHomeViewModel : TalsalorViewModel<AccountHomeViewModel>
+    {
+        public AccountHomeViewModel()
+        {
+        }
+    }
+}
