@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Talsalor.Tests
 {
+    [Collection("app")]
     public class CoreRulesTests
     {
         static byte[] Hmac(byte[] key, string data) { return new HMACSHA256(key).ComputeHash(Encoding.UTF8.GetBytes(data)); }

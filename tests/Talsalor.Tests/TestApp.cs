@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using Acr.Settings;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
+using Talsalor.Services;
 
 namespace Talsalor.Tests
 {
@@ -13,6 +15,25 @@ namespace Talsalor.Tests
     {
         static readonly object gate = new object();
         static bool booted;
+
+        static TalsalorServer.Server server;
+
+        /// <summary>The server stand-in, seeded, reached through the proxy as the app reaches it.</summary>
+        public static TalsalorServer.Server Server
+        {
+            get
+            {
+                lock (gate)
+                {
+                    if (server == null)
+                    {
+                        server = TalsalorServer.Server.Start(0, Path.Combine(AppContext.BaseDirectory, "seed.json"));
+                        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.ProxyPort, true);
+                    }
+                    return server;
+                }
+            }
+        }
 
         public static void Boot()
         {
@@ -24,6 +45,8 @@ namespace Talsalor.Tests
                 Environment.SetEnvironmentVariable("TALSALOR_DATA", data);
                 Mvx.RegisterSingleton<IMvxTrace>(new ConsoleTrace());
                 Mvx.RegisterSingleton<ISettings>(Settings.Local);
+                Mvx.RegisterSingleton<IEncryptionService>(new PlainText());
+                Mvx.RegisterSingleton<IPlatformService>(new Platform());
                 Cirrious.MvvmCross.Plugins.File.PluginLoader.Instance.EnsureLoaded();
                 new App().Initialize();
                 booted = true;
@@ -37,6 +60,17 @@ namespace Talsalor.Tests
             var port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
+        }
+
+        class PlainText : IEncryptionService
+        {
+            public string Encrypt(string value) { return value; }
+            public string Decrypt(string value) { return value; }
+        }
+
+        class Platform : IPlatformService
+        {
+            public SystemInfo SystemInfo { get { return new SystemInfo { Platform = PlatformType.ANDROID, PlatformVersion = "10", AppVersion = "1.0" }; } }
         }
 
         class ConsoleTrace : IMvxTrace
