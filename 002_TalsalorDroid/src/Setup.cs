@@ -166,6 +166,9 @@ namespace Talsalor.Droid
 			builder.Register(x => Settings.Local).As<ISettings>().SingleInstance();
 
 
+			new AndroidRegistry().Register(builder);
+			AppDomainWrapper.Instance = new AppDomainWrapperInstance();
+
 			var container = builder.Build();
 			return new AutofacMvxIocProvider(container);
 		}

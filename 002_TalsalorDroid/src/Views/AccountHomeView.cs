@@ -103,37 +103,37 @@ namespace Talsalor.Droid.Views
 				
 				switch(menuItem.MenuItem)
 				{
-					case MenuItem.Dashboard:
+					case MenuItem.Home:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_dashboard );
 						break;
 					
-					case MenuItem.Settings:
+					case MenuItem.ChangeAccount:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_parent_setting );
 						break;
 						
-					case MenuItem.ContactUs:
+					case MenuItem.TroubleTicket:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_contact_us );
 						break;
 					
-					case MenuItem.FAQ:
+					case MenuItem.Support:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_faq );
 						break;
 						
-					case MenuItem.DailyTips:
+					case MenuItem.ParentTips:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_daily_tips );
 						break;
 					
-					case MenuItem.WellbeingScore:
+					case MenuItem.Games:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_well_being );
 						break;
 						
-					case MenuItem.Inbox:
+					case MenuItem.News:
 						
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_inbox );
@@ -153,9 +153,14 @@ namespace Talsalor.Droid.Views
 
 						break;
 					
-					case MenuItem.Snapshot:
+					case MenuItem.PaymentHistory:
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_snapshot );
+						break;
+
+					case MenuItem.Logout:
+						MenuIconVector =
+							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_logout );
 						break;
 				}
 
@@ -176,7 +181,7 @@ namespace Talsalor.Droid.Views
 		{
 			get { return _unreadCount; }
 			set { _unreadCount = value;
-				var menuitem = ViewModel.MenuItems.Where( x => x.MenuItem == MenuItem.Inbox ).FirstOrDefault();
+				var menuitem = ViewModel.MenuItems.Where( x => x.MenuItem == MenuItem.News ).FirstOrDefault();
 				menuitem.Refresh();
 			}
 		}
@@ -344,7 +349,7 @@ namespace Talsalor.Droid.Views
 						if (current != null && current.GetType() == target)
 							return;
 
-						if (menuItem.MenuItem == MenuItem.Settings && glow2 != null)
+						if (menuItem.MenuItem == MenuItem.ChangeAccount && glow2 != null)
 						{
 							glow2.Visibility = ViewStates.Invisible;
 						}
@@ -416,7 +421,7 @@ namespace Talsalor.Droid.Views
 
 				HandleDirty(() =>
 				{
-					if (menuItem.MenuItem == MenuItem.Settings)
+					if (menuItem.MenuItem == MenuItem.ChangeAccount)
 					{
 						new AuthenticateDialog(performChange).Show(SupportFragmentManager, "dialog");
 					}
@@ -833,7 +838,7 @@ namespace Talsalor.Droid.Views
 			if (map != null && map.Size() > 0)
 			{
 				var val = map.Get("dummyData");
-				ViewModel.MenuItems.First( x => x.MenuItem == MenuItem.ContactUs).Parameters =
+				ViewModel.MenuItems.First( x => x.MenuItem == MenuItem.TroubleTicket).Parameters =
 					new { dummyData = (string)val.ToString() };
 			}
 		}

@@ -10,7 +10,7 @@ using Talsalor.Droid.Components;
 
 namespace Talsalor.Droid.Views
 {
-    [Helpers.MenuItem(Talsalor.ViewModels.MenuItem.FAQ)]
+    [Helpers.MenuItem(Talsalor.ViewModels.MenuItem.Support)]
     public class FAQView : MvvmFragment<FAQViewModel>, IHandleBack, IHasCoachMarks
     {
         public FAQView() : base(Resource.Layout.faq)

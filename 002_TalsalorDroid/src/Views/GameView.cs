@@ -26,7 +26,7 @@ namespace Talsalor.Droid.Views
 	/// Tabbed list of games (Featured, Top, New, All). Tapping a game opens its store page, and a
 	/// guided overlay is shown once per coach-mark name.
 	/// </summary>
-	[MenuItem(ViewModels.MenuItem.New_Games)]
+	[MenuItem(ViewModels.MenuItem.Games)]
 	public class GameView : MvvmFragment<GameViewModel>, IHasCoachMarks
 	{	
 

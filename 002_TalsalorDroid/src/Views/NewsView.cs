@@ -23,7 +23,7 @@ namespace Talsalor.Droid.Views
     /// <summary>
     /// News feed screen backed by the Appboy feed fragment.
     /// </summary>
-    [MenuItem(ViewModels.MenuItem.New_News)]
+    [MenuItem(ViewModels.MenuItem.News)]
 	public class NewsView : MvxAppBoyFeedFragmentActivity 
 	{
 

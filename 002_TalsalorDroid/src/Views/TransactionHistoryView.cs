@@ -17,7 +17,7 @@ using Talsalor.Droid.Helpers;
 
 namespace Talsalor.Droid.Views
 {
-	[MenuItem(MenuItem.TransactionHistory)]
+	[MenuItem(MenuItem.PaymentHistory)]
 	public class TransactionHistoryView : MvvmFragment<TransactionHistoryViewModel>, IHasCoachMarks
 	{
 		const string TXN_HISTORY_PAGE = "TransactionHistory";

@@ -14,7 +14,7 @@ using Cirrious.MvvmCross.Binding.BindingContext;
 
 namespace Talsalor.Droid.Views
 {
-  [MenuItem (Talsalor.ViewModels.MenuItem.Help)]
+  [MenuItem (Talsalor.ViewModels.MenuItem.TroubleTicket)]
   public class TroubleTicketView : MvvmFragment<TroubleTicketViewModel> {
 
     public TroubleTicketView () : base (Resource.Layout.fragment_troubleticket) {}

@@ -26,7 +26,7 @@ using Talsalor.Droid.Components;
 
 namespace Talsalor.Droid.Views
 {
-	[MenuItem(MenuItem.UpdateAllowance)]
+	[MenuItem(MenuItem.ChangeAccount)]
 	public class UpdateAllowanceView : MvvmFragment<UpdateAllowanceViewModel>, IHasCoachMarks
 	{
 		EditText amount;
