@@ -16,11 +16,6 @@ namespace Android.Graphics
 		public Color(int r, int g, int b) : this(r, g, b, 255) { }
 		public Color(int r, int g, int b, int a) { argb = (a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255); }
 
-		public byte A { get { return (byte)(argb >> 24); } }
-		public byte R { get { return (byte)(argb >> 16); } }
-		public byte G { get { return (byte)(argb >> 8); } }
-		public byte B { get { return (byte)argb; } }
-
 		public int ToArgb() { return argb; }
 
 		public static implicit operator int(Color c) { return c.argb; }
@@ -214,13 +209,11 @@ namespace Android.Graphics.Drawables
 		public int NumberOfFrames { get { return frames.Count; } }
 		public void AddFrame(Drawable frame, int duration) { frames.Add(frame); }
 		public void Start() { IsRunning = true; }
-		public void Stop() { IsRunning = false; }
 	}
 
 	public class LayerDrawable : Drawable
 	{
-		public LayerDrawable(Drawable[] layers) { Layers = layers; }
-		internal Drawable[] Layers { get; private set; }
+		public LayerDrawable(Drawable[] layers) { }
 	}
 
 	public class TransitionDrawable : LayerDrawable

@@ -79,7 +79,7 @@ namespace Android.Runtime
 							foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
 							{
 								var af = target.GetField(f.Name, BindingFlags.Public | BindingFlags.Static);
-								if (af != null && af.FieldType == f.FieldType)
+								if (af != null && af.FieldType == f.FieldType && !f.IsLiteral && !f.IsInitOnly)
 									f.SetValue(null, af.GetValue(null));
 							}
 						}

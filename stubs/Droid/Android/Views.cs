@@ -60,12 +60,10 @@ namespace Android.Views
 		float x, y;
 
 		public MotionEventActions Action { get; private set; }
-		public long DownTime { get; private set; }
-		public long EventTime { get; private set; }
 
 		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
 		{
-			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
+			return new MotionEvent { Action = action, x = x, y = y };
 		}
 
 		public float GetX() { return x; }
@@ -278,8 +276,6 @@ namespace Android.Views
 
 		public bool Post(Java.Lang.IRunnable action) { return Post(action.Run); }
 
-		public bool PostDelayed(Action action, long delayMillis) { Android.App.DeviceHost.Current.PostDelayed(action, delayMillis); return true; }
-
 		/// <summary>Takes the focus of its window when focusable, enabled and visible.</summary>
 		public bool RequestFocus()
 		{
@@ -292,14 +288,6 @@ namespace Android.Views
 			IsFocused = true;
 			FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
 			return true;
-		}
-
-		public void ClearFocus()
-		{
-			if (!IsFocused) return;
-			RootView.focused = null;
-			IsFocused = false;
-			FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
 		}
 
 		/// <summary>A clickable, enabled view clicks when the touch goes up, and takes the touch.</summary>

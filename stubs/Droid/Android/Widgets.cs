@@ -110,11 +110,8 @@ namespace Android.Widget
 	{
 		public new class LayoutParams : MarginLayoutParams
 		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
 			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
 			public LayoutParams(MarginLayoutParams source) : base(source) { }
-			public float Weight { get; set; }
 		}
 
 		public LinearLayout(Context context) : base(context) { }
@@ -448,8 +445,6 @@ namespace Android.Widget
 		}
 	}
 
-	public enum ChoiceMode { None = 0, Single = 1 }
-
 	public class ListView : AdapterView
 	{
 		readonly HashSet<int> checkedItems = new HashSet<int>();
@@ -458,8 +453,6 @@ namespace Android.Widget
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public IListAdapter Adapter { get { return (IListAdapter)RawAdapter; } set { RawAdapter = value; } }
-
-		public ChoiceMode ChoiceMode { get; set; }
 
 		public int CheckedItemPosition { get { return checkedItems.Count == 0 ? -1 : checkedItems.First(); } }
 

@@ -59,7 +59,6 @@ namespace Java.Lang
 	{
 		readonly int value;
 		public Integer(int value) { this.value = value; }
-		public int IntValue() { return value; }
 		public override bool Equals(object o) { return o is Integer i && i.value == value; }
 		public override int GetHashCode() { return value; }
 		public override string ToString() { return value.ToString(CultureInfo.InvariantCulture); }
@@ -142,8 +141,6 @@ namespace Java.Util
 				return new Locale(c.IsNeutralCulture || c.Name.IndexOf('-') < 0 ? new CultureInfo("en-US") : c);
 			}
 		}
-
-		public override string ToString() { return Culture.Name.Replace('-', '_'); }
 	}
 
 	/// <summary>An ISO 4217 currency; the symbol comes from a region that uses it.</summary>
