@@ -27,7 +27,6 @@ using Talsalor.Droid.MvvmCross;
 using Talsalor.Droid.Startup;
 using Talsalor.Droid.Helpers;
 using Talsalor.Droid.Views;
-using Talsalor.Views;
 using Plugin.Toasts;
 using Talsalor.Properties;
 using Segment;

@@ -7,6 +7,7 @@ using Talsalor.ViewModels;
 
 using Talsalor.http;
 using MobileAppTracking;
+using com.talsalor.model;
 
 namespace Talsalor.Droid.AnalyticsUtils {
 

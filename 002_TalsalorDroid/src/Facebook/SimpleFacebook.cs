@@ -5,8 +5,6 @@ using Android.Util;
 using Java.Lang;
 using Java.Net;
 using Xamarin.Facebook;
-using Xamarin.Facebook.Share;
-using Xamarin.Facebook.Share.Model;
 using Xamarin.Facebook.Share.Widget;
 using Android.Graphics;
 

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using Cirrious.MvvmCross.Droid.Views;
 using Cirrious.MvvmCross.Droid.Fragging.Presenters;
-using Talsalor.Droid.Views.Activities;
 using System.Collections.Generic;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;

@@ -21,10 +21,8 @@ using Android.Support.V4.App;
 using Android.Support.V4.Graphics.Drawable;
 using Android.Support.V4.Widget;
 
-using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Facebook.AppEvents;
 
-using Analytics;
 
 using Cirrious.CrossCore;
 
@@ -36,13 +34,11 @@ using Cirrious.MvvmCross.ViewModels;
 using Talsalor.ViewModels;
 using Talsalor.Services;
 using Talsalor.Startup;
-using Talsalor.Core.Model;
 using Talsalor.Droid.MvvmCross;
 using Talsalor.Droid.Helpers;
 using Talsalor.Droid.Components;
 using Talsalor.Droid.ContentProviders;
 using Talsalor.Droid.Views.Fragments;
-using Talsalor.Core.Helpers;
 
 using Com.Appboy;
 using Com.Appboy.Events;

@@ -23,7 +23,6 @@ using Talsalor.Droid.Helpers;
 using Talsalor.Droid.Controls;
 
 using Cirrious.MvvmCross.Droid.Views;
-using Sample;
 
 namespace Talsalor.Droid.Views
 {

@@ -12,7 +12,6 @@ using Android.Views;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
 using Talsalor.Droid.Components;
 using Cirrious.MvvmCross.Binding.Droid.Views;
-using Talsalor.Services.Messages;
 using Cirrious.CrossCore;
 using Talsalor.ViewModels;
 using Talsalor.Droid.Helpers;

@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using System.Runtime.Remoting;
 using Android.Graphics.Drawables;
 
 namespace Talsalor.Droid.Views

@@ -8,7 +8,6 @@ using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.Views;
 using Cirrious.CrossCore.Ioc;
 using Java.Lang;
-using Talsalor.Services.Messages;
 using Cirrious.CrossCore;
 using Talsalor.Droid.Helpers;
 using Android.Webkit;

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Toasts.Forms.Plugin.Abstractions;
 using Android.Content.PM;
 using Android.Support.V4.View;
 using Talsalor.Droid.Helpers;

@@ -17,7 +17,6 @@ using Segment;
 using Segment.Model;
 using Talsalor.Droid.Helpers;
 using Cirrious.MvvmCross.Droid.Views;
-using Sample;
 using Talsalor.Droid.Controls;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
@@ -29,14 +28,10 @@ using Java.Interop;
 using Java.Net;
 using Android.Util;
 using Android.Appwidget;
-using Talsalor.Droid.Controls.Coachmarks;
 using Android.Support.V4.Widget;
 using Android.Support.V4.View;
 using Android.Support.V7.App;
 using Android.Gms.Common;
-using HockeyApp.Metrics;
-using Toasts.Forms.Plugin.Abstractions;
-using Talsalor.Droid.Views.Components;
 using Talsalor.Droid.Components;
 
 namespace Talsalor.Droid.Views
@@ -102,7 +97,7 @@ namespace Talsalor.Droid.Views
 				else
 				{
                     // A failed sign-in is reported with no account info and flagged as an error.
-                    Talsalor.Droid.AnalyticsUtils.Analytics.SignIn(emailText.Text,null,hasError:true);
+                    Talsalor.Droid.AnalyticsUtils.Analytics.SignIn(emailText.Text,null,error:true);
 
                     new AlertDialog.Builder(this).SetTitle("Login Failed")
                                                 .SetMessage(e.Message)

@@ -9,7 +9,6 @@ using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Talsalor.Events;
 using Talsalor.Services;
-using System.Json;
 using Android.Views;
 using Acr.Settings;
 using Autofac;
@@ -18,7 +17,6 @@ using Segment;
 using Segment.Model;
 using Talsalor.Droid.Helpers;
 using Android.Graphics.Drawables;
-using MobileAppTracker;
 using Talsalor.Droid.AnalyticsUtils;
 using Talsalor.Droid.Components;
 
@@ -176,7 +174,7 @@ namespace Talsalor.Droid.Views
                 else
                 {                    
                     //analytics here too
-                    Talsalor.Droid.AnalyticsUtils.Analytics.SignUp(ViewModel.GetAccountSignUpInfo(),null,hasError: true);
+                    Talsalor.Droid.AnalyticsUtils.Analytics.SignUp(ViewModel.GetAccountSignUpInfo(),null,error: true);
                     this.Alert(AlertType.Error, "Error", e.Message, null, false);
                 }
                                                 

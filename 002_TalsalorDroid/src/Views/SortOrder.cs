@@ -12,7 +12,6 @@ using Cirrious.MvvmCross.Plugins.File;
 using Cirrious.MvvmCross.Binding.BindingContext;
 
 using Talsalor.ViewModels;
-using TalsalorTouch;
 using Talsalor.Droid.Controls;
 using Talsalor.Droid.Pager;
 

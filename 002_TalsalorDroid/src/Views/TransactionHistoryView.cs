@@ -9,7 +9,6 @@ using Talsalor.Droid.Adapters;
 using System.Linq;
 using Android.Content;
 using Talsalor.Droid.Components;
-using Talsalor.Helpers;
 using System.Timers;
 using Segment;
 using Segment.Model;

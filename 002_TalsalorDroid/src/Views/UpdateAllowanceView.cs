@@ -9,7 +9,6 @@ using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.MvvmCross.Droid.Views.Attributes;
 using Cirrious.MvvmCross.ViewModels;
-using Talsalor.AnalyticsUtils;
 using Talsalor.Converters;
 using Talsalor.Droid.Helpers;
 using Talsalor.Droid.MvvmCross;

@@ -107,9 +107,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
 			{
 				if (instance != null) return;
 				var type = activity.GetType().Assembly.GetTypes().First(t => t.IsSubclassOf(typeof(MvxAndroidSetup)) && !t.IsAbstract);
-				var setup = (MvxAndroidSetup)Activator.CreateInstance(type, activity.ApplicationContext);
-				setup.Initialize();
-				instance = setup;
+				((MvxAndroidSetup)Activator.CreateInstance(type, activity.ApplicationContext)).Initialize();
 			}
 		}
 
@@ -117,6 +115,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
 		{
 			InitializePrimary();
 			InitializeSecondary();
+			instance = this;
 		}
 
 		public virtual void InitializePrimary()

@@ -8,7 +8,6 @@ using Cirrious.MvvmCross.Binding.BindingContext;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Talsalor.Droid.Controls;
 using Talsalor.ViewModels;
-using Talsalor.Droid.Views.Activities;
 
 namespace Talsalor.Droid.Views.Fragments
 {

@@ -1,0 +1,299 @@
+// The device stand-in: does Android's part for the app — a UI thread, the launcher activity, typed input — and
+// prints the screen after each step (see README).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Plugin.Connectivity;
+
+namespace Talsalor.Device
+{
+    public sealed class Device : DeviceHost, IDisposable
+    {
+        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly Thread ui;
+        readonly List<string> shownToasts = new List<string>();
+        long lastWork = Environment.TickCount64;
+        int busy;
+
+        public Device()
+        {
+            ui = new Thread(Loop) { IsBackground = true, Name = "ui" };
+            ui.Start();
+            Current = this;
+        }
+
+        /// <summary>The app's assembly: the one that embeds the Android manifest.</summary>
+        public static Assembly App
+        {
+            get { return Assembly.Load("Talsalor.Droid"); }
+        }
+
+        void Loop()
+        {
+            SynchronizationContext.SetSynchronizationContext(new UiContext(this));
+            foreach (var action in queue.GetConsumingEnumerable())
+            {
+                Interlocked.Increment(ref busy);
+                try { action(); }
+                catch (Exception e) { Console.Error.WriteLine("[crash] " + e); }
+                finally { Interlocked.Decrement(ref busy); lastWork = Environment.TickCount64; }
+            }
+        }
+
+        sealed class UiContext : SynchronizationContext
+        {
+            readonly Device device;
+            public UiContext(Device device) { this.device = device; }
+            public override void Post(SendOrPostCallback d, object state) { device.Post(() => d(state)); }
+            public override void Send(SendOrPostCallback d, object state) { device.Post(() => d(state)); }
+        }
+
+        public bool OnUiThread
+        {
+            get { return Thread.CurrentThread == ui; }
+        }
+
+        public override void Post(Action action)
+        {
+            lastWork = Environment.TickCount64;
+            queue.Add(action);
+        }
+
+        public override void ShowToast(Toast toast)
+        {
+            base.ShowToast(toast);
+            lock (shownToasts)
+                shownToasts.Add(toast.Text);
+        }
+
+        /// <summary>Starts the manifest's launcher activity, as the home screen does.</summary>
+        public string Boot()
+        {
+            var launcher = App.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            Post(() => StartActivity(Application.Context, new Intent(Application.Context, launcher)));
+            return Settle();
+        }
+
+        /// <summary>Waits until the UI thread has had nothing to do for a while, then returns the screen.</summary>
+        public string Settle(int quietMs = 400, int maxMs = 8000)
+        {
+            var start = Environment.TickCount64;
+            while (Environment.TickCount64 - start < maxMs)
+            {
+                Thread.Sleep(50);
+                if (queue.Count == 0 && busy == 0 && Environment.TickCount64 - lastWork >= quietMs)
+                    break;
+            }
+            return OnUi(Screen);
+        }
+
+        T OnUi<T>(Func<T> func)
+        {
+            T result = default(T);
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(() =>
+                {
+                    try { result = func(); }
+                    catch (Exception e) { error = e; }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (error != null)
+                throw error;
+            return result;
+        }
+
+        /// <summary>Runs one typed command and returns the screen that follows.</summary>
+        public string Run(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+                return Settle();
+            string answer;
+            try
+            {
+                answer = OnUi(() => Execute(parts));
+            }
+            catch (Exception e)
+            {
+                answer = "[error] " + e.Message + "\n";
+            }
+            return answer + Settle();
+        }
+
+        string Execute(string[] p)
+        {
+            string Arg(int i) { if (p.Length <= i) throw new ArgumentException("usage: " + p[0] + " needs more arguments"); return p[i]; }
+            switch (p[0])
+            {
+                case "type":
+                    Interact();
+                    ((TextView)Find(Arg(1))).Text = p.Length > 2 ? p[2] : "";
+                    break;
+                case "tap":
+                    Interact();
+                    Find(Arg(1)).PerformClick();
+                    break;
+                case "select":
+                    Interact();
+                    Select(Find(Arg(1)), int.Parse(Arg(2)));
+                    break;
+                case "dialog":
+                    Interact();
+                    var dialog = (AlertDialog)Dialogs.Last();
+                    dialog.GetButton((int)(Arg(1) == "positive" ? DialogButtonType.Positive : DialogButtonType.Negative)).PerformClick();
+                    break;
+                case "back":
+                    Interact();
+                    Back();
+                    break;
+                case "network":
+                    ((ConnectivityImplementation)CrossConnectivity.Current).SetConnected(Arg(1) == "on");
+                    break;
+                case "query":
+                    return Query(Arg(1));
+                case "open":
+                    var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(Arg(1)));
+                    intent.AddFlags(ActivityFlags.NewTask);
+                    StartActivity(Application.Context, intent);
+                    break;
+                default:
+                    throw new ArgumentException("unknown command " + p[0]);
+            }
+            return "";
+        }
+
+        void Interact()
+        {
+            TopActivity?.OnUserInteraction();
+        }
+
+        static void Select(View view, int n)
+        {
+            if (view is Android.Support.V4.View.ViewPager pager)
+                pager.SetCurrentItem(n);
+            else if (view is Spinner spinner)
+                spinner.SetSelection(n);
+            else if (view is AdapterView list)
+                list.PerformItemClick(list.GetChildAt(n), n, n);
+            else
+                ((ViewGroup)view).GetChildAt(n).PerformClick();
+        }
+
+        string Query(string uri)
+        {
+            var text = new StringBuilder();
+            using (var cursor = Application.Context.ContentResolver.Query(Android.Net.Uri.Parse(uri), null, null, null, null))
+            {
+                if (cursor == null)
+                    return "[query] nothing\n";
+                text.AppendLine("[query] " + string.Join(" | ", cursor.GetColumnNames()));
+                for (var more = cursor.MoveToFirst(); more; more = cursor.MoveToNext())
+                    text.AppendLine("  " + string.Join(" | ", Enumerable.Range(0, cursor.ColumnCount).Select(i => cursor.IsNull(i) ? "" : cursor.GetString(i))));
+            }
+            return text.ToString();
+        }
+
+        /// <summary>A view by its id name: in the open dialog first, then in the top activity.</summary>
+        View Find(string name)
+        {
+            var roots = Roots().ToList();
+            var view = roots.SelectMany(Walk).FirstOrDefault(v => v.Id != -1 && Name(v) == name);
+            if (view == null)
+                throw new ArgumentException("no view " + name + " on the screen");
+            return view;
+        }
+
+        IEnumerable<View> Roots()
+        {
+            var dialog = Dialogs.LastOrDefault();
+            if (dialog != null)
+                yield return dialog.Window.DecorView;
+            if (TopActivity != null)
+                yield return TopActivity.Window.DecorView;
+        }
+
+        static IEnumerable<View> Walk(View view)
+        {
+            if (view.Visibility != ViewStates.Visible)
+                yield break;
+            yield return view;
+            if (view is ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                    foreach (var child in Walk(group.GetChildAt(i)))
+                        yield return child;
+        }
+
+        static string Name(View view)
+        {
+            try { return view.Resources.GetResourceEntryName(view.Id); }
+            catch (Exception) { return view.Id.ToString(); }
+        }
+
+        /// <summary>The top activity, its fragments, an open dialog, toasts since the last screen, then each shown view with an id.</summary>
+        public string Screen()
+        {
+            var text = new StringBuilder();
+            var activity = TopActivity;
+            text.AppendLine("[activity] " + (activity == null ? "none" : activity.GetType().Name));
+            if (activity is Android.Support.V4.App.FragmentActivity fragments)
+                foreach (var f in fragments.SupportFragmentManager.Fragments)
+                    text.AppendLine("[fragment] " + f.GetType().Name);
+            foreach (var d in Dialogs.OfType<AlertDialog>())
+                text.AppendLine("[dialog] " + d.Title + " | " + d.Message);
+            lock (shownToasts)
+            {
+                foreach (var t in shownToasts)
+                    text.AppendLine("[toast] " + t);
+                shownToasts.Clear();
+            }
+            foreach (var root in Roots())
+            {
+                root.Layout(0, 0, 720, 1280);
+                foreach (var view in Walk(root))
+                    if (view.Id != -1 || view is Button)
+                        text.AppendLine("  " + (view.Id != -1 ? Name(view) : "-") + " (" + view.GetType().Name + ")" + State(view));
+            }
+            return text.ToString();
+        }
+
+        static string State(View view)
+        {
+            var s = "";
+            if (view is CompoundButton check)
+                s += check.Checked ? " [x]" : " [ ]";
+            if (view is TextView tv && !string.IsNullOrEmpty(tv.Text))
+                s += " \"" + tv.Text.Replace("\n", " ") + "\"";
+            else if (view is TextView hint && !string.IsNullOrEmpty(hint.Hint))
+                s += " hint \"" + hint.Hint + "\"";
+            if (view is TextView error && !string.IsNullOrEmpty(error.Error))
+                s += " error \"" + error.Error + "\"";
+            if (view is AdapterView list)
+                s += " rows " + list.ChildCount + (view is Spinner spinner ? " selected " + spinner.SelectedItemPosition : "");
+            if (view is Android.Support.V4.View.ViewPager pager)
+                s += " page " + pager.CurrentItem;
+            if (!view.Enabled)
+                s += " disabled";
+            var detail = view.GetType().GetMethod("ToString").DeclaringType != typeof(object) && !(view is TextView) ? view.ToString() : null;
+            if (detail != null && !detail.StartsWith(view.GetType().FullName))
+                s += " {" + detail + "}";
+            return s;
+        }
+
+        public void Dispose()
+        {
+            queue.CompleteAdding();
+        }
+    }
+}
