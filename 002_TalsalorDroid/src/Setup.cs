@@ -70,6 +70,7 @@ namespace Talsalor.Droid
 
 			//Initialize with write key
 			Analytics.Initialize(analytics_WriteKey);
+			AnalyticsUtils.Analytics.Init();
 
 			//SetInstance of Context to custom class.
 			TalsalorTrackingContext.SetInstance(new TrackingContext());

@@ -277,8 +277,6 @@ namespace Talsalor.Device
                 s += " \"" + tv.Text.Replace("\n", " ") + "\"";
             else if (view is TextView hint && !string.IsNullOrEmpty(hint.Hint))
                 s += " hint \"" + hint.Hint + "\"";
-            if (view is TextView error && !string.IsNullOrEmpty(error.Error))
-                s += " error \"" + error.Error + "\"";
             if (view is AdapterView list)
                 s += " rows " + list.ChildCount + (view is Spinner spinner ? " selected " + spinner.SelectedItemPosition : "");
             if (view is Android.Support.V4.View.ViewPager pager)

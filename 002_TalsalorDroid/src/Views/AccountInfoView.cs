@@ -7,6 +7,7 @@ using Talsalor.Droid.Components;
 using Talsalor.Droid.Facebook;
 using Talsalor.Droid.Helpers;
 using Talsalor.ViewModels;
+using Talsalor.Droid.Views.Fragments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,6 +6,7 @@ using Android.Webkit;
 using Android.Widget;
 using Android.Util;
 using Talsalor.ViewModels;
+using Talsalor.Droid.Views.Fragments;
 using Talsalor.Droid.Components;
 
 namespace Talsalor.Droid.Views

@@ -14,6 +14,7 @@ using Talsalor.Droid.Components;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.CrossCore;
 using Talsalor.ViewModels;
+using Talsalor.Droid.Views.Fragments;
 using Talsalor.Droid.Helpers;
 using Android.Net;
 using Android.Content.PM;
@@ -187,7 +188,7 @@ namespace Talsalor.Droid.Views
 
             if (isGooglePresent)
             {
-                ViewModel.AppStoreLoad += (Services.Game game) => 
+                ViewModel.AppStoreLoad += (Talsalor.Services.Game game) => 
                     {
 						var intent = new Intent(Intent.ActionView);
                         intent.SetData(Android.Net.Uri.Parse(string.Format("market://details?id={0}",game.Id)));
@@ -196,7 +197,7 @@ namespace Talsalor.Droid.Views
 			}
             else
             {
-                ViewModel.AppStoreLoad += (Services.Game game) => 
+                ViewModel.AppStoreLoad += (Talsalor.Services.Game game) => 
                     {
                         Toast.MakeText(this.Activity, Resource.String.google_play_missing, ToastLength.Long).Show();
                     };

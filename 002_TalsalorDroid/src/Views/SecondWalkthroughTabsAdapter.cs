@@ -59,9 +59,9 @@ namespace Talsalor.Droid.Views
 
       // Page and screen events are sent every time a fragment is created, so a recreated slide is
       // tracked again.
-      Segment.Analytics.Client.Page(AccountInfo.Parent.Id.ToString(), "Second_Walkthrough-"+slide, new Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
+      Segment.Analytics.Client.Page(AccountInfo.Parent.Id.ToString(), "Second_Walkthrough-"+slide, new Segment.Model.Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
 
-      Segment.Analytics.Client.Screen(AccountInfo.Parent.Id.ToString(), "Second_Walkthrough-"+slide, new Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
+      Segment.Analytics.Client.Screen(AccountInfo.Parent.Id.ToString(), "Second_Walkthrough-"+slide, new Segment.Model.Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
 
       // Every type added must derive from SecondWalkthroughFragment, or the as-cast returns null
       // and the next line throws.

@@ -132,7 +132,7 @@ namespace Talsalor.Droid.Views
       skipButton.Click += delegate {
         // Slides are reported one-based, so the first slide is sent as slideNumber 1.
         var slideNumber = (viewPager.CurrentItem + 1);
-        Segment.Analytics.Client.Track(AccountInfo.Parent.Id.ToString(), AnalyticsEventNames.SkippedSecondaryWalkthrough, new Properties() { { "slideNumber", slideNumber } }, new Options().SetContext(TrackingContext.Instance));
+        Segment.Analytics.Client.Track(AccountInfo.Parent.Id.ToString(), AnalyticsEventNames.SkippedSecondaryWalkthrough, new Segment.Model.Properties() { { "slideNumber", slideNumber } }, new Options().SetContext(TrackingContext.Instance));
         ViewModel.GotoAccountHomePage();
         Finish();
       };

@@ -57,8 +57,8 @@ namespace Talsalor.Droid.Views
 		protected override void OnCreate (Bundle bundle)
 		{			
             base.OnCreate(bundle);            
-            Analytics.Client.Page(noParentId,login,new Properties(),new Options().SetContext(TrackingContext.Instance));
-            Analytics.Client.Screen(noParentId,login,new Properties(), new Options().SetContext(TrackingContext.Instance));
+            Analytics.Client.Page(noParentId,login,new Segment.Model.Properties(),new Options().SetContext(TrackingContext.Instance));
+            Analytics.Client.Screen(noParentId,login,new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
             
 			this.SetContentView (Resource.Layout.Login);
 

@@ -17,7 +17,6 @@ using Segment;
 using Segment.Model;
 using Talsalor.Droid.Helpers;
 using Android.Graphics.Drawables;
-using Talsalor.Droid.AnalyticsUtils;
 using Talsalor.Droid.Components;
 
 namespace Talsalor.Droid.Views
@@ -38,8 +37,8 @@ namespace Talsalor.Droid.Views
             base.OnCreate(bundle);                      
             // No parent ID exists before sign-up, so a fixed placeholder is sent; Page and Screen
             // both get the same name and context.
-            Analytics.Client.Page(noParentId, signupContact, new Properties(), new Options().SetContext(TrackingContext.Instance));
-            Analytics.Client.Screen(noParentId, signupContact, new Properties(), new Options().SetContext(TrackingContext.Instance));
+            Analytics.Client.Page(noParentId, signupContact, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
+            Analytics.Client.Screen(noParentId, signupContact, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
 
             SetContentView(Resource.Layout.SignUp);
 

@@ -4,6 +4,7 @@ using Android.App;
 using Android.OS;
 using Cirrious.MvvmCross.Droid.Views;
 using Talsalor.ViewModels;
+using Talsalor.Droid.Views.Fragments;
 using Android.Widget;
 using Talsalor.Droid.Adapters;
 using System.Linq;
@@ -117,8 +118,8 @@ namespace Talsalor.Droid.Views
 			tabs.OnTabClicked += (s, e) => doUpdateDisplay(e.TabIndex);
 
 			// Sent both as a page and as a screen event, keyed by the parent's id.
-			Segment.Analytics.Client.Page(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Properties(), new Options().SetContext(TrackingContext.Instance));
-			Segment.Analytics.Client.Screen(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Properties(), new Options().SetContext(TrackingContext.Instance));
+			Segment.Analytics.Client.Page(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
+			Segment.Analytics.Client.Screen(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
 		}
 
 		public override void OnResume() {

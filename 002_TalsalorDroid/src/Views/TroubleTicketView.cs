@@ -4,6 +4,7 @@ using Android.Widget;
 using Talsalor.Droid.Helpers;
 
 using Talsalor.ViewModels;
+using Talsalor.Droid.Views.Fragments;
 using Android.Support.V4.App;
 using Segment;
 using Segment.Model;
@@ -25,9 +26,9 @@ namespace Talsalor.Droid.Views
       base.OnViewModelSet ();
 
       // The support screen is tracked as both a page and a screen, under the same name.
-      Analytics.Client.Page(AccountInfo.Parent.Id.ToString(), "Support", new Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
+      Analytics.Client.Page(AccountInfo.Parent.Id.ToString(), "Support", new Segment.Model.Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
 
-      Analytics.Client.Screen(AccountInfo.Parent.Id.ToString(), "Support", new Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
+      Analytics.Client.Screen(AccountInfo.Parent.Id.ToString(), "Support", new Segment.Model.Properties(), new Options().SetContext(Helpers.TrackingContext.Instance));
     }
 
     public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -77,6 +77,24 @@ namespace Android.Graphics
 		public Color Color { get; set; }
 		public bool AntiAlias { get; set; }
 		public float StrokeWidth { get; set; }
+		public Xfermode SetXfermode(Xfermode xfermode) { return xfermode; }
+	}
+
+	public class Xfermode : Java.Lang.Object { }
+
+	public class PorterDuffXfermode : Xfermode
+	{
+		public PorterDuffXfermode(PorterDuff.Mode mode) { }
+	}
+
+	public static class PorterDuff
+	{
+		public enum Mode { SrcIn }
+	}
+
+	public class RectF : Java.Lang.Object
+	{
+		public RectF(float left, float top, float right, float bottom) { }
 	}
 
 	public class Rect : Java.Lang.Object
@@ -94,6 +112,8 @@ namespace Android.Graphics
 		public Canvas() { }
 		public Canvas(Bitmap bitmap) { }
 		public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+		public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
+		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
 	}
 
 	public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }

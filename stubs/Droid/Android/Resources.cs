@@ -321,6 +321,12 @@ namespace Android.Content.Res
 		}
 
 		public string GetResourceEntryName(int id) { return Entry(id)[1]; }
+
+		/// <summary>The app's resources by name; framework ones (package "android") are not there and give 0.</summary>
+		public int GetIdentifier(string name, string defType, string defPackage)
+		{
+			return defPackage == "android" ? 0 : ResourceTable.Id(defType, name);
+		}
 	}
 
 	/// <summary>Reads the app's Assets/ as an APK's assets.</summary>
