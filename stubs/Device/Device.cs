@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -15,10 +17,11 @@ using Plugin.Connectivity;
 
 namespace Talsalor.Device
 {
-    public sealed class Device : DeviceHost, IDisposable
+    public sealed class Device : DeviceHost, IDisposable, IObserver<DiagnosticListener>
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly Thread ui;
+        readonly IDisposable subscription;
         readonly List<string> shownToasts = new List<string>();
         long lastWork = Environment.TickCount64;
         int busy;
@@ -28,7 +31,11 @@ namespace Talsalor.Device
             ui = new Thread(Loop) { IsBackground = true, Name = "ui" };
             ui.Start();
             Current = this;
+            subscription = DiagnosticListener.AllListeners.Subscribe(this);
         }
+
+        /// <summary>The device's locale (DEVICE_LOCALE, default en-US).</summary>
+        public static readonly CultureInfo Locale = new CultureInfo(Environment.GetEnvironmentVariable("DEVICE_LOCALE") ?? "en-US");
 
         /// <summary>The app's assembly: the one that embeds the Android manifest.</summary>
         public static Assembly App
@@ -38,6 +45,7 @@ namespace Talsalor.Device
 
         void Loop()
         {
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = Locale;
             SynchronizationContext.SetSynchronizationContext(new UiContext(this));
             foreach (var action in queue.GetConsumingEnumerable())
             {
@@ -64,7 +72,9 @@ namespace Talsalor.Device
         public override void Post(Action action)
         {
             lastWork = Environment.TickCount64;
-            queue.Add(action);
+            // A device that was switched off drops what is still posted to it.
+            if (!queue.IsAddingCompleted)
+                queue.Add(action);
         }
 
         public override void ShowToast(Toast toast)
@@ -82,17 +92,56 @@ namespace Talsalor.Device
             return Settle();
         }
 
-        /// <summary>Waits until the UI thread has had nothing to do for a while, then returns the screen.</summary>
-        public string Settle(int quietMs = 400, int maxMs = 8000)
+        /// <summary>
+        /// Waits until the UI thread has had nothing to do for a while, no HTTP request is under way and the screen
+        /// stays the same, then returns it.
+        /// </summary>
+        public string Settle(int quietMs = 300, int maxMs = 10000)
         {
             var start = Environment.TickCount64;
+            string last = null;
             while (Environment.TickCount64 - start < maxMs)
             {
                 Thread.Sleep(50);
-                if (queue.Count == 0 && busy == 0 && Environment.TickCount64 - lastWork >= quietMs)
+                if (queue.Count > 0 || busy > 0 || requests > 0 || Environment.TickCount64 - lastWork < quietMs)
+                    continue;
+                var now = OnUi(() => Screen(false));
+                if (now == last)
                     break;
+                last = now;
+                lastWork = Environment.TickCount64;
             }
-            return OnUi(Screen);
+            return OnUi(() => Screen(true));
+        }
+
+        int requests;
+
+        /// <summary>Counts the app's HTTP requests and reachability probes under way.</summary>
+        void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener" || listener.Name == "Plugin.Connectivity")
+                listener.Subscribe(new Requests(this));
+        }
+
+        void IObserver<DiagnosticListener>.OnError(Exception error) { }
+        void IObserver<DiagnosticListener>.OnCompleted() { }
+
+        sealed class Requests : IObserver<KeyValuePair<string, object>>
+        {
+            readonly Device device;
+            public Requests(Device device) { this.device = device; }
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start" || e.Key == "Probe.Start")
+                    Interlocked.Increment(ref device.requests);
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop")
+                {
+                    Interlocked.Decrement(ref device.requests);
+                    device.lastWork = Environment.TickCount64;
+                }
+            }
+            public void OnError(Exception error) { }
+            public void OnCompleted() { }
         }
 
         T OnUi<T>(Func<T> func)
@@ -242,7 +291,7 @@ namespace Talsalor.Device
         }
 
         /// <summary>The top activity, its fragments, an open dialog, toasts since the last screen, then each shown view with an id.</summary>
-        public string Screen()
+        public string Screen(bool takeToasts = true)
         {
             var text = new StringBuilder();
             var activity = TopActivity;
@@ -256,13 +305,14 @@ namespace Talsalor.Device
             {
                 foreach (var t in shownToasts)
                     text.AppendLine("[toast] " + t);
-                shownToasts.Clear();
+                if (takeToasts)
+                    shownToasts.Clear();
             }
             foreach (var root in Roots())
             {
                 root.Layout(0, 0, 720, 1280);
                 foreach (var view in Walk(root))
-                    if (view.Id != -1 || view is Button)
+                    if (view.Id != -1 || view is TextView t && !string.IsNullOrEmpty(t.Text) || Detail(view) != null)
                         text.AppendLine("  " + (view.Id != -1 ? Name(view) : "-") + " (" + view.GetType().Name + ")" + State(view));
             }
             return text.ToString();
@@ -281,17 +331,27 @@ namespace Talsalor.Device
                 s += " rows " + list.ChildCount + (view is Spinner spinner ? " selected " + spinner.SelectedItemPosition : "");
             if (view is Android.Support.V4.View.ViewPager pager)
                 s += " page " + pager.CurrentItem;
+            if (view is Android.Webkit.WebView web)
+                s += " url " + web.Url;
             if (!view.Enabled)
                 s += " disabled";
-            var detail = view.GetType().GetMethod("ToString").DeclaringType != typeof(object) && !(view is TextView) ? view.ToString() : null;
-            if (detail != null && !detail.StartsWith(view.GetType().FullName))
+            var detail = Detail(view);
+            if (detail != null)
                 s += " {" + detail + "}";
             return s;
+        }
+
+        /// <summary>What a view that describes itself (a chart) says.</summary>
+        static string Detail(View view)
+        {
+            var detail = view is TextView ? null : view.ToString();
+            return detail == null || detail.StartsWith(view.GetType().FullName) ? null : detail;
         }
 
         public void Dispose()
         {
             queue.CompleteAdding();
+            subscription.Dispose();
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Xam.Plugin.Connectivity: the device's network state and a real reachability probe (see README).
 using System;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -59,6 +60,22 @@ namespace Plugin.Connectivity
         {
             if (!connected)
                 return false;
+            probes.Write("Probe.Start", host);
+            try
+            {
+                return await Probe(host, port, msTimeout);
+            }
+            finally
+            {
+                probes.Write("Probe.Stop", host);
+            }
+        }
+
+        /// <summary>Probes under way are told here, as HttpClient tells of its requests.</summary>
+        static readonly DiagnosticListener probes = new DiagnosticListener("Plugin.Connectivity");
+
+        async Task<bool> Probe(string host, int port, int msTimeout)
+        {
             var target = new Uri("http://" + host + ":" + port);
             var proxy = HttpClient.DefaultProxy.IsBypassed(target) ? null : HttpClient.DefaultProxy.GetProxy(target);
             using (var cts = new CancellationTokenSource(msTimeout))

@@ -3,22 +3,21 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using Acr.Settings;
 using Cirrious.CrossCore;
-using Cirrious.CrossCore.Platform;
+using Plugin.Connectivity;
 using Talsalor.Services;
 
 namespace Talsalor.Tests
 {
-    /// <summary>Starts the core as the platform's setup does, once per test run, in a fresh data folder.</summary>
+    /// <summary>
+    /// Starts the app as its launcher does, on the device stand-in, against the server stand-in reached through its proxy.
+    /// </summary>
     public static class TestApp
     {
         static readonly object gate = new object();
-        static bool booted;
-
         static TalsalorServer.Server server;
+        static Device.Device device;
 
-        /// <summary>The server stand-in, seeded, reached through the proxy as the app reaches it.</summary>
         public static TalsalorServer.Server Server
         {
             get
@@ -28,29 +27,65 @@ namespace Talsalor.Tests
                     if (server == null)
                     {
                         server = TalsalorServer.Server.Start(0, Path.Combine(AppContext.BaseDirectory, "seed.json"));
-                        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.ProxyPort, true);
+                        Reachable(true);
                     }
                     return server;
                 }
             }
         }
 
+        /// <summary>Points the app's network at the server, or at a port where nothing answers.</summary>
+        public static void Reachable(bool reachable)
+        {
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + (reachable ? server.ProxyPort : FreePort()), true);
+        }
+
+        /// <summary>Boots the app once, for tests that only need it set up.</summary>
         public static void Boot()
         {
             lock (gate)
+                if (device == null)
+                    Start();
+        }
+
+        /// <summary>A new start of the app: on a new device (empty data folder) or on the last one.</summary>
+        public static Device.Device Start(bool newDevice = true, bool connected = true)
+        {
+            lock (gate)
             {
-                if (booted)
-                    return;
-                var data = Path.Combine(Path.GetTempPath(), "talsalor-tests-" + Guid.NewGuid().ToString("N"));
-                Environment.SetEnvironmentVariable("TALSALOR_DATA", data);
-                Mvx.RegisterSingleton<IMvxTrace>(new ConsoleTrace());
-                Mvx.RegisterSingleton<ISettings>(Settings.Local);
-                Mvx.RegisterSingleton<IEncryptionService>(new PlainText());
-                Mvx.RegisterSingleton<IPlatformService>(new Platform());
-                Cirrious.MvvmCross.Plugins.File.PluginLoader.Instance.EnsureLoaded();
-                new App().Initialize();
-                booted = true;
+                var s = Server;
+                if (newDevice)
+                {
+                    Environment.SetEnvironmentVariable("TALSALOR_DATA", Path.Combine(Path.GetTempPath(), "talsalor-tests-" + Guid.NewGuid().ToString("N")));
+                    // The process outlives a device: its config service downloads the config again into the new data folder.
+                    if (device != null)
+                        Mvx.Resolve<IConfigService>().DeserializeYAML();
+                }
+                ((ConnectivityImplementation)CrossConnectivity.Current).SetConnected(connected);
+                device?.Dispose();
+                device = new Device.Device();
+                LastScreen = device.Boot();
+                return device;
             }
+        }
+
+        public static string LastScreen { get; private set; }
+
+        /// <summary>Runs typed commands in turn and returns the last screen.</summary>
+        public static string Run(this Device.Device device, params string[] commands)
+        {
+            var screen = LastScreen;
+            foreach (var c in commands)
+                screen = device.Run(c);
+            return LastScreen = screen;
+        }
+
+        /// <summary>A fresh device through the walkthrough, signed in as the seeded parent, on the account home.</summary>
+        public static Device.Device SignedIn()
+        {
+            var d = Start();
+            d.Run("tap button_action_skip", "tap signInButton", "type emailText pat@example.com", "type passwordText secret1", "tap loginButton");
+            return d;
         }
 
         public static int FreePort()
@@ -60,24 +95,6 @@ namespace Talsalor.Tests
             var port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
-        }
-
-        class PlainText : IEncryptionService
-        {
-            public string Encrypt(string value) { return value; }
-            public string Decrypt(string value) { return value; }
-        }
-
-        class Platform : IPlatformService
-        {
-            public SystemInfo SystemInfo { get { return new SystemInfo { Platform = PlatformType.ANDROID, PlatformVersion = "10", AppVersion = "1.0" }; } }
-        }
-
-        class ConsoleTrace : IMvxTrace
-        {
-            public void Trace(MvxTraceLevel level, string tag, Func<string> message) { Trace(level, tag, message()); }
-            public void Trace(MvxTraceLevel level, string tag, string message) { }
-            public void Trace(MvxTraceLevel level, string tag, string message, params object[] args) { }
         }
     }
 }

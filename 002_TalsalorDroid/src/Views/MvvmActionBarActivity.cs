@@ -139,7 +139,8 @@ namespace Talsalor.Droid.Views
     public override void OnUserInteraction ()
     {
       base.OnUserInteraction ();
-      // Every user interaction is reported to Security.Touch.
+      // Every user interaction first checks the idle lock, then is reported to Security.Touch.
+      Security.Check ();
       Security.Touch ();
     }
 
