@@ -123,11 +123,141 @@ namespace Talsalor.Tests
         {
             var d = TestApp.Start();
             var email = "sw" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@example.com";
-            d.Run("tap button_action_skip", "tap signupButton", "type fullnameText Sue", "type emailText " + email, "type passwordText secret9", "tap signupButton", "dialog positive");
+            Assert.Contains("[activity] SecondWalkthroughView", d.Run("tap button_action_skip", "tap signupButton", "type fullnameText Sue", "type emailText " + email, "type passwordText secret9", "tap signupButton", "dialog positive"));
             Assert.Contains("page 1", d.Run("tap btnNextSlide"));
             Assert.Contains("page 0", d.Run("tap btnPreviousSlide"));
             Assert.Contains("[activity] AccountHomeView", d.Run("tap btnSkip"));
             Assert.True(Settings.Contains("secondwalkthrough"));
+        }
+    
+        [Fact]
+        public void Home_shows_the_menu_the_balance_and_the_countdown_and_follows_deep_links()
+        {
+            var d = TestApp.SignedIn();
+            var screen = TestApp.LastScreen;
+            Assert.Contains("Welcome back, Pat Parent", screen);
+            Assert.Contains("Money Left 17.76", screen);
+            Assert.Contains("$17.76 of the $20.00 allowance is left.", screen);
+            Assert.Contains("daysTitle (TextView) \"Days\"", screen);
+            foreach (var item in new[] { "Home", "Allowance", "Transaction History", "Games", "News", "FAQ", "Contact Us", "Log Out" })
+                Assert.Contains("(TextView) \"" + item + "\"", screen);
+            Assert.Contains("[fragment] GameView", d.Run("open talsalor://games"));
+        }
+
+        [Fact]
+        public void Allowance_asks_the_password_then_saves_amount_period_and_currency()
+        {
+            var d = TestApp.SignedIn();
+            Assert.Contains("Wrong password", d.Run("select menu_list 1", "type OldPasswordInput nope", "tap AuthenticateButton"));
+            Assert.Contains("[fragment] UpdateAllowanceView", d.Run("type OldPasswordInput secret1", "tap AuthenticateButton"));
+            Assert.Contains("\"Save\" disabled", d.Run("type textField1 0"));
+            Assert.Contains("\"Save\" disabled", d.Run("type textField1 "));
+            TestApp.Reachable(false);
+            try
+            {
+                Assert.Contains("[dialog] Oops", d.Run("type textField1 30", "tap signingupbutton"));
+            }
+            finally
+            {
+                TestApp.Reachable(true);
+            }
+            var screen = d.Run("dialog positive", "select periodSpinner 1", "tap signingupbutton");
+            Assert.Contains("of the $30.00 allowance is left.", screen);
+            var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
+            Assert.Equal(30, pat.Amount);
+            Assert.Equal("M", pat.Interval);
+        }
+
+        [Fact]
+        public void Transaction_history_totals_each_period()
+        {
+            var d = TestApp.SignedIn();
+            var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
+            string Total(Func<DateTime, bool> inPeriod) { return pat.Transactions.Where(t => inPeriod(t.Date.ToLocalTime())).Sum(t => (decimal)t.Amount).ToString("C", Device.Device.Locale); }
+            var today = DateTime.Today;
+            var monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
+            Assert.Contains("total (TextView) \"" + Total(t => t.Date == today) + "\"", d.Run("select menu_list 2"));
+            Assert.Contains("total (TextView) \"" + Total(t => t.Date >= monday) + "\"", d.Run("select android:tabs 1"));
+            Assert.Contains("total (TextView) \"" + Total(t => t.Month == today.Month && t.Year == today.Year) + "\"", d.Run("select android:tabs 2"));
+        }
+
+        [Fact]
+        public void Games_list_the_catalogue_and_open_the_store_or_say_it_is_missing()
+        {
+            var d = TestApp.SignedIn();
+            var screen = d.Run("select menu_list 3");
+            Assert.Contains("[fragment] GameView", screen);
+            Assert.Contains("gameList (MvxListView)", screen);
+            Assert.Contains("[toast] Google Play is not installed", d.Run("select gameList 0"));
+            d.InstalledPackages.Add("com.android.vending");
+            d.Run("select menu_list 0", "select menu_list 3", "select gameList 0");
+            Assert.StartsWith("market://details?id=com.example.", d.ExternalIntents.Last().Data.ToString());
+        }
+
+        [Fact]
+        public void News_shows_the_feed_and_its_unread_count_on_the_menu()
+        {
+            var d = TestApp.SignedIn();
+            Assert.Contains("name_count (TextView) \"3\"", TestApp.LastScreen);
+            var screen = d.Run("select menu_list 4");
+            Assert.Contains("[fragment] NewsView", screen);
+            Assert.Contains("com_appboy_card_title (TextView) \"Set the allowance\"", screen);
+        }
+
+        [Fact]
+        public void FAQ_loads_the_shipped_index_and_back_returns_to_it_from_a_sub_page()
+        {
+            var d = TestApp.SignedIn();
+            Assert.Contains("url file:///android_asset/FAQ/index.html", d.Run("select menu_list 5"));
+            d.Post(() => ((Android.Webkit.WebView)d.TopActivity.FindViewById(Talsalor.Droid.Resource.Id.faqWebView)).LoadUrl("file:///android_asset/FAQ/allowance.html"));
+            Assert.Contains("url file:///android_asset/FAQ/allowance.html", d.Run());
+            var screen = d.Run("back");
+            Assert.Contains("[fragment] FAQView", screen);
+            Assert.Contains("url file:///android_asset/FAQ/index.html", screen);
+        }
+
+        [Fact]
+        public void Support_ticket_reaches_the_helpdesk_or_shows_the_reason_and_opens_the_site()
+        {
+            var d = TestApp.SignedIn();
+            var screen = d.Run("select menu_list 6", "type txtDescription Balance looks wrong", "tap btnSubmit");
+            Assert.Contains("[dialog] Thank you", screen);
+            var ticket = TestApp.Server.Tickets.Last();
+            Assert.Equal("Pat Parent", (string)ticket["requester"]["name"]);
+            Assert.Equal("pat@example.com", (string)ticket["requester"]["email"]);
+            Assert.Equal("ANDROID", (string)ticket["custom_fields"][0]["value"]);
+            Assert.Contains("[fragment] AccountInfoView", d.Run("dialog positive"));
+            TestApp.Reachable(false);
+            try
+            {
+                Assert.Contains("[dialog]", d.Run("select menu_list 6", "type txtDescription Again", "tap btnSubmit"));
+            }
+            finally
+            {
+                TestApp.Reachable(true);
+            }
+            d.Run("dialog positive");
+            Assert.StartsWith("http", d.ExternalIntents.Last().Data.ToString());
+        }
+
+        [Fact]
+        public void Account_provider_serves_the_ids_after_sign_in_and_none_after_log_out()
+        {
+            var d = TestApp.SignedIn();
+            var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
+            var rows = d.Run("query content://com.talsalor.AccountProvider/ids");
+            Assert.Contains(pat.ParentId + " | " + pat.ChildId + " | " + pat.LimitId + " | pat@example.com", rows);
+            Assert.Contains("[activity] FirstView", d.Run("select menu_list 7"));
+            Assert.DoesNotContain("pat@example.com", d.Run("query content://com.talsalor.AccountProvider/ids"));
+        }
+
+        [Fact]
+        public void Two_idle_minutes_lock_the_account_back_to_the_landing_page()
+        {
+            var d = TestApp.SignedIn();
+            Assert.Contains("[fragment] NewsView", d.Run("select menu_list 4"));
+            Security.LastInteraction = DateTime.Now.AddMinutes(-3);
+            Assert.Contains("[activity] FirstView", d.Run("select menu_list 5"));
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Talsalor.Tests
         public static string Run(this Device.Device device, params string[] commands)
         {
             var screen = LastScreen;
-            foreach (var c in commands)
+            foreach (var c in commands.Length == 0 ? new[] { "" } : commands)
                 screen = device.Run(c);
             return LastScreen = screen;
         }
