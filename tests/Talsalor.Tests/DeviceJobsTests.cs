@@ -166,6 +166,9 @@ namespace Talsalor.Tests
             var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
             Assert.Equal(30, pat.Amount);
             Assert.Equal("M", pat.Interval);
+            Mvx.Resolve<Cirrious.MvvmCross.Views.IMvxViewDispatcher>().ShowViewModel(new Cirrious.MvvmCross.ViewModels.MvxViewModelRequest(typeof(AllowanceViewModel), new System.Collections.Generic.Dictionary<string, string> { { "isSignup", "false" } }));
+            Assert.Contains("[activity] AllowanceView", d.Run());
+            Assert.Contains("\"30\"", TestApp.LastScreen);
         }
 
         [Fact]

@@ -62,5 +62,3 @@ namespace Xamarin.Facebook.Share.Widget
 	public class ShareDialog : Java.Lang.Object { }
 }
 
-namespace Xamarin.Facebook.Share { internal static class Namespace { } }
-namespace Xamarin.Facebook.Share.Model { internal static class Namespace { } }

@@ -12,4 +12,3 @@ namespace HockeyApp.Android
 	}
 }
 
-namespace HockeyApp.Metrics { internal static class Namespace { } }

@@ -47,4 +47,3 @@ namespace MobileAppTracking
 	}
 }
 
-namespace MobileAppTracker { internal static class Namespace { } }

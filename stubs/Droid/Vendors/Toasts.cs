@@ -34,4 +34,3 @@ namespace Plugin.Toasts
 	}
 }
 
-namespace Toasts.Forms.Plugin.Abstractions { internal static class Namespace { } }
