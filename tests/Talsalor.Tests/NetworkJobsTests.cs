@@ -113,6 +113,13 @@ namespace Talsalor.Tests
             Assert.Equal(games.Top.Select(g => g.Index).OrderBy(i => i), games.Top.Select(g => g.Index));
             Assert.DoesNotContain(games.Top, g => g.Index == 0);
             Assert.Equal(games.Games.Max(g => g.Created), games.New.First().Created);
+
+            var played = new PlayedGamesViewModel(config.urls.voting, Mvx.Resolve<ICompressionService>());
+            var playedLoaded = new ManualResetEventSlim();
+            played.PropertyChanged += (s, e) => { if (played.Games != null && played.Games.Count > 0) playedLoaded.Set(); };
+            played.Start();
+            Assert.True(playedLoaded.Wait(10000));
+            Assert.Equal(games.Games.Count, played.Games.Count);
         }
 
         [Fact]
