@@ -15,7 +15,7 @@ namespace Talsalor.Tests
         [Fact]
         public void A_candidate_is_voted_once_and_only_voted_ids_are_sent()
         {
-            TestApp.SignedIn();
+            var d = TestApp.SignedIn();
             var candidates = new[] { new Candidate { Id = "com.example.game1" }, new Candidate { Id = "com.example.game2" } };
             var vm = Mvx.IocConstruct<CandidateViewModel>();
             vm.Init(candidates[0], 2, 0);
@@ -23,9 +23,9 @@ namespace Talsalor.Tests
             vm.PropertyChanged += (s, e) => changes++;
             vm.VoteCommand.Execute(null);
             vm.VoteCommand.Execute(null);
+            d.Run();
             Assert.True(vm.Has_Voted);
             Assert.Equal(1, changes);
-            var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
             Mvx.Resolve<Talsalor.http.ISdkService>().submitVote(AccountInfo.Email, AccountInfo.Password, candidates.ToList(), AccountInfo.Parent.Id).Wait();
             Assert.Equal(new[] { "com.example.game1" }, TestApp.Server.Votes.Last().GameIds);
         }
