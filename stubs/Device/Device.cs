@@ -136,7 +136,9 @@ namespace Talsalor.Device
                     Interlocked.Increment(ref device.requests);
                 else if (e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop")
                 {
-                    Interlocked.Decrement(ref device.requests);
+                    // A request begun before this device was switched on ends without its start counted here.
+                    if (Interlocked.Decrement(ref device.requests) < 0)
+                        Interlocked.Exchange(ref device.requests, 0);
                     device.lastWork = Environment.TickCount64;
                 }
             }
