@@ -62,11 +62,10 @@ namespace Talsalor.Device
             public UiContext(Device device) { this.device = device; }
             public override void Post(SendOrPostCallback d, object state) { device.Post(() => d(state)); }
             public override void Send(SendOrPostCallback d, object state) { device.Post(() => d(state)); }
-        }
 
-        public bool OnUiThread
-        {
-            get { return Thread.CurrentThread == ui; }
+            // The app's async void handlers (sign-in, sign-up, …) count as work until they end.
+            public override void OperationStarted() { Interlocked.Increment(ref device.requests); }
+            public override void OperationCompleted() { Interlocked.Decrement(ref device.requests); device.lastWork = Environment.TickCount64; }
         }
 
         public override void Post(Action action)
@@ -93,8 +92,8 @@ namespace Talsalor.Device
         }
 
         /// <summary>
-        /// Waits until the UI thread has had nothing to do for a while, no HTTP request is under way and the screen
-        /// stays the same, then returns it.
+        /// Waits until the UI thread has had nothing to do for a while, no HTTP request, probe or async handler of
+        /// the app is under way and the screen stays the same, then returns it.
         /// </summary>
         public string Settle(int quietMs = 300, int maxMs = 10000)
         {

@@ -35,13 +35,6 @@ namespace Segment
 {
     public class Client
     {
-        public string WriteKey { get; private set; }
-
-        public Client(string writeKey)
-        {
-            WriteKey = writeKey;
-        }
-
         void Write(string call, string userId, string name, IDictionary<string, object> values)
         {
             var line = call + " " + userId + " " + name + " " + string.Join(",", values ?? new Dictionary<string, object>());
@@ -57,7 +50,7 @@ namespace Segment
 
     public static class Analytics
     {
-        static Client client = new Client(null);
+        static Client client = new Client();
 
         public static Client Client
         {
@@ -66,7 +59,7 @@ namespace Segment
 
         public static void Initialize(string writeKey)
         {
-            client = new Client(writeKey);
+            client = new Client();
         }
     }
 }

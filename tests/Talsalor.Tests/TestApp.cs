@@ -85,9 +85,6 @@ namespace Talsalor.Tests
         {
             var d = Start();
             d.Run("tap button_action_skip", "tap signInButton", "type emailText pat@example.com", "type passwordText secret1", "tap loginButton");
-            // A first sign-in in a run may still be loading the home when the screen first settles.
-            for (var i = 0; i < 10 && !LastScreen.Contains("menu_list"); i++)
-                d.Run();
             return d;
         }
 

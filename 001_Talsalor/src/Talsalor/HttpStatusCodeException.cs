@@ -6,11 +6,8 @@ namespace Talsalor
     public class HttpStatusCodeException : HttpRequestException
     {
         public HttpStatusCodeException(HttpStatusCode statusCode, string message)
-            : base(message)
+            : base(message, null, statusCode)
         {
-            StatusCode = statusCode;
         }
-
-        public new HttpStatusCode StatusCode { get; private set; }
     }
 }

@@ -215,7 +215,6 @@ namespace Android.App
 		public ScreenOrientation RequestedOrientation { get; set; }
 		public WindowFeatures Features { get; private set; }
 		public bool IsFinishing { get; internal set; }
-		public bool IsDestroyed { get { return state < 0; } }
 
 		public virtual Intent ParentActivityIntent
 		{

@@ -91,7 +91,6 @@ namespace Android.Content
 		public string Action { get; set; }
 		public Uri Data { get; set; }
 		public ActivityFlags Flags { get; set; }
-		public Android.OS.Bundle Extras { get { return extras == null ? null : new Android.OS.Bundle(extras); } }
 
 		public Intent SetData(Uri data) { Data = data; return this; }
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }

@@ -76,7 +76,6 @@ namespace Android.Graphics
 	{
 		public Color Color { get; set; }
 		public bool AntiAlias { get; set; }
-		public float StrokeWidth { get; set; }
 		public Xfermode SetXfermode(Xfermode xfermode) { return xfermode; }
 	}
 
@@ -111,7 +110,6 @@ namespace Android.Graphics
 	{
 		public Canvas() { }
 		public Canvas(Bitmap bitmap) { }
-		public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
 		public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
 		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
 	}
@@ -226,7 +224,6 @@ namespace Android.Graphics.Drawables
 		readonly List<Drawable> frames = new List<Drawable>();
 		public bool OneShot { get; set; }
 		public bool IsRunning { get; private set; }
-		public int NumberOfFrames { get { return frames.Count; } }
 		public void AddFrame(Drawable frame, int duration) { frames.Add(frame); }
 		public void Start() { IsRunning = true; }
 	}

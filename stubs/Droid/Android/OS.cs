@@ -36,7 +36,6 @@ namespace Android.OS
 	public sealed class Looper : Java.Lang.Object
 	{
 		public static Looper MainLooper { get; } = new Looper();
-		public static Looper MyLooper() { return MainLooper; }
 	}
 
 	/// <summary>Posts to the UI thread through the device host.</summary>
@@ -68,8 +67,6 @@ namespace Android.Util
 		public float Density { get; set; } = 2f;
 		public DisplayMetricsDensity DensityDpi { get; set; } = DisplayMetricsDensity.Xhigh;
 		public float ScaledDensity { get; set; } = 2f;
-		public int WidthPixels { get; set; } = 720;
-		public int HeightPixels { get; set; } = 1280;
 		public float Xdpi { get; set; } = 320f;
 	}
 
@@ -101,7 +98,6 @@ namespace Android.Util
 	{
 		static int Write(string level, string tag, string msg) { Console.Error.WriteLine(level + "/" + tag + ": " + msg); return 0; }
 		public static int Debug(string tag, string msg) { return Write("D", tag, msg); }
-		public static int Info(string tag, string msg) { return Write("I", tag, msg); }
 		public static int Warn(string tag, string msg) { return Write("W", tag, msg); }
 		public static int Error(string tag, string msg) { return Write("E", tag, msg); }
 	}

@@ -18,14 +18,12 @@ namespace Android.Runtime
 	{
 		public RegisterAttribute(string name) { Name = name; }
 		public string Name { get; private set; }
-		public bool DoNotGenerateAcw { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class PreserveAttribute : Attribute
 	{
 		public bool AllMembers { get; set; }
-		public bool Conditional { get; set; }
 	}
 
 	public static class Extensions

@@ -29,7 +29,6 @@ namespace Android.Support.V4.App
 		public string Tag { get; internal set; }
 		public int Id { get { return containerId; } }
 		public bool IsAdded { get; internal set; }
-		public bool IsResumed { get { return state == 4; } }
 		public Bundle Arguments { get; set; }
 		public Resources Resources { get { return Activity?.Resources ?? Resources.Instance; } }
 		public FragmentManager FragmentManager { get { return Activity?.SupportFragmentManager; } }
@@ -174,12 +173,8 @@ namespace Android.Support.V4.App
 
 		public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
 		public Fragment FindFragmentById(int id) { return added.LastOrDefault(f => f.containerId == id); }
-		public Fragment FindFragmentByTag(string tag) { return added.LastOrDefault(f => f.Tag == tag); }
 		public void AddOnBackStackChangedListener(IOnBackStackChangedListener listener) { listeners.Add(listener); }
-		public void RemoveOnBackStackChangedListener(IOnBackStackChangedListener listener) { listeners.Remove(listener); }
-		public bool ExecutePendingTransactions() { return false; }
 
-		public void PopBackStack() { DeviceHost.Current.Post(() => PopBackStackImmediate()); }
 
 		public bool PopBackStackImmediate()
 		{
@@ -276,7 +271,6 @@ namespace Android.Support.V4.App
 			return 0;
 		}
 
-		public int CommitAllowingStateLoss() { return Commit(); }
 
 		internal void Undo() { for (var i = undo.Count - 1; i >= 0; i--) undo[i](); }
 	}
@@ -407,8 +401,6 @@ namespace Android.Support.V4.View
 		IEnumerable<IOnPageChangeListener> Listeners() { return (listener == null ? listeners : listeners.Concat(new[] { listener })).ToList(); }
 
 		public void SetOnPageChangeListener(IOnPageChangeListener l) { listener = l; }
-		public void AddOnPageChangeListener(IOnPageChangeListener l) { listeners.Add(l); }
-		public void RemoveOnPageChangeListener(IOnPageChangeListener l) { listeners.Remove(l); }
 
 		public void SetPageTransformer(bool reverseDrawingOrder, IPageTransformer transformer) { PageTransformer = transformer; }
 
@@ -515,7 +507,6 @@ namespace Android.Support.V4.Widget
 		public void SetStatusBarBackgroundColor(int color) { }
 		public bool IsDrawerOpen(View drawer) { return open.Contains(drawer); }
 
-		public void OpenDrawer(View drawer) { Move(drawer, true); }
 		public void CloseDrawer(View drawer) { Move(drawer, false); }
 
 		void Move(View drawer, bool opening)
@@ -561,7 +552,6 @@ namespace Android.Support.V7.App
 	{
 		public ActionBarDrawerToggle(Android.App.Activity activity, DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes) { }
 
-		public bool DrawerIndicatorEnabled { get; set; } = true;
 
 		public virtual void OnDrawerClosed(View drawerView) { }
 		public virtual void OnDrawerOpened(View drawerView) { }

@@ -99,7 +99,6 @@ namespace Android.Views
 	{
 		internal const string AndroidNs = "http://schemas.android.com/apk/res/android";
 
-		public interface IOnClickListener { void OnClick(View v); }
 
 		public class FocusChangeEventArgs : EventArgs
 		{
@@ -111,7 +110,6 @@ namespace Android.Views
 		internal bool attached;
 		View focused;
 		EventHandler click;
-		IOnClickListener clickListener;
 		ViewTreeObserver observer;
 		static readonly IBinder token = new Binder();
 
@@ -177,7 +175,6 @@ namespace Android.Views
 		public int Height { get { return Bottom - Top; } }
 		public int MeasuredWidth { get; private set; }
 		public int MeasuredHeight { get; private set; }
-		public int ScrollX { get; private set; }
 		public int ScrollY { get; private set; }
 		public int PaddingLeft { get; private set; }
 		public int PaddingTop { get; private set; }
@@ -206,13 +203,11 @@ namespace Android.Views
 
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 
-		public void SetOnClickListener(IOnClickListener l) { clickListener = l; Clickable = true; }
 
 		public virtual bool PerformClick()
 		{
-			clickListener?.OnClick(this);
 			click?.Invoke(this, EventArgs.Empty);
-			return clickListener != null || click != null;
+			return click != null;
 		}
 
 		public void SetBackgroundColor(Color color) { Background = new ColorDrawable(color); }
@@ -258,13 +253,6 @@ namespace Android.Views
 		}
 
 		protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
-
-		public void ScrollTo(int x, int y)
-		{
-			int oldX = ScrollX, oldY = ScrollY;
-			ScrollX = x; ScrollY = y;
-			OnScrollChanged(x, y, oldX, oldY);
-		}
 
 		public void Invalidate() { }
 
@@ -368,7 +356,6 @@ namespace Android.Views
 
 		public View GetChildAt(int index) { return index >= 0 && index < children.Count ? children[index] : null; }
 
-		public int IndexOfChild(View child) { return children.IndexOf(child); }
 
 		public virtual void AddView(View child) { AddView(child, -1); }
 

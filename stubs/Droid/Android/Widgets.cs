@@ -135,7 +135,6 @@ namespace Android.Widget
 		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
 
 		string text = "";
-		Java.Lang.ICharSequence formatted;
 
 		public TextView(Context context) : base(context) { }
 
@@ -156,7 +155,6 @@ namespace Android.Widget
 
 		public string Text { get { return text; } set { SetText(value, BufferType.Normal); } }
 
-		public Java.Lang.ICharSequence TextFormatted { get { return formatted ?? new Java.Lang.String(text); } }
 
 		public string Hint { get; set; }
 		public InputTypes InputType { get; set; }
@@ -171,7 +169,6 @@ namespace Android.Widget
 		{
 			var old = text;
 			text = value ?? "";
-			formatted = null;
 			if (old == text) return;
 			TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, old.Length, text.Length));
 			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
@@ -180,7 +177,6 @@ namespace Android.Widget
 		public void SetText(Java.Lang.ICharSequence value, BufferType type)
 		{
 			SetText(value?.ToString(), type);
-			formatted = value;
 		}
 
 		public void SetTextSize(ComplexUnitType unit, float size) { TextSize = TypedValue.ApplyDimension(unit, size, Resources.DisplayMetrics); }
@@ -454,7 +450,6 @@ namespace Android.Widget
 
 		public IListAdapter Adapter { get { return (IListAdapter)RawAdapter; } set { RawAdapter = value; } }
 
-		public int CheckedItemPosition { get { return checkedItems.Count == 0 ? -1 : checkedItems.First(); } }
 
 		public void SetItemChecked(int position, bool value)
 		{
@@ -482,7 +477,6 @@ namespace Android.Database
 	public abstract class DataSetObserver : Java.Lang.Object
 	{
 		public virtual void OnChanged() { }
-		public virtual void OnInvalidated() { }
 	}
 }
 
@@ -522,7 +516,6 @@ namespace Android.Webkit
 		public WebViewClient WebViewClient { get; private set; }
 		public string Url { get; private set; }
 		public int ContentHeight { get; private set; }
-		public IReadOnlyDictionary<string, Java.Lang.Object> JavascriptInterfaces { get { return interfaces; } }
 
 		public static void SetWebContentsDebuggingEnabled(bool enabled) { }
 

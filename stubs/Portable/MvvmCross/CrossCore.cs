@@ -23,11 +23,6 @@ namespace Cirrious.CrossCore
         public static bool CanResolve<T>() where T : class { return provider.CanResolve(typeof(T)); }
         public static T GetSingleton<T>() where T : class { return (T)provider.Resolve(typeof(T)); }
         public static void RegisterSingleton<T>(T instance) where T : class { provider.RegisterSingleton(typeof(T), () => instance); }
-        public static void RegisterSingleton<T>(Func<T> constructor) where T : class
-        {
-            var lazy = new Lazy<T>(constructor);
-            provider.RegisterSingleton(typeof(T), () => lazy.Value);
-        }
         public static T IocConstruct<T>() where T : class { return (T)provider.IocConstruct(typeof(T)); }
         public static object IocConstruct(Type type) { return provider.IocConstruct(type); }
 

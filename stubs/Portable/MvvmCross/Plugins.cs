@@ -19,7 +19,6 @@ namespace Cirrious.MvvmCross.Plugins.File
         Stream OpenRead(string path);
         Stream OpenWrite(string path);
         void EnsureFolderExists(string folderPath);
-        void DeleteFile(string path);
         string NativePath(string path);
     }
 
@@ -44,7 +43,6 @@ namespace Cirrious.MvvmCross.Plugins.File
             return System.IO.File.Create(NativePath(path));
         }
         public void EnsureFolderExists(string folderPath) { Directory.CreateDirectory(NativePath(folderPath)); }
-        public void DeleteFile(string path) { System.IO.File.Delete(NativePath(path)); }
     }
 
     public static class MvxFileStoreHelper
@@ -142,7 +140,7 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
                             await new MvxHttpFileDownloader().Download(httpSource, stream);
                         System.IO.File.Move(store.NativePath(temp), info.FullName, true);
                     }
-                    foreach (var old in new DirectoryInfo(folder).GetFiles().Where(f => f.Name != info.Name)
+                    foreach (var old in new DirectoryInfo(folder).GetFiles().Where(f => f.Name != info.Name && f.Extension != ".part")
                         .OrderByDescending(f => f.LastWriteTimeUtc).Skip(Math.Max(0, maxFiles - 1)))
                         old.Delete();
                 }

@@ -189,9 +189,6 @@ namespace Cirrious.MvvmCross.ViewModels
 
     public interface IMvxCommand : ICommand
     {
-        void RaiseCanExecuteChanged();
-        void Execute();
-        bool CanExecute();
     }
 
     public class MvxCommand : IMvxCommand
@@ -208,15 +205,7 @@ namespace Cirrious.MvvmCross.ViewModels
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter) { return canExecute == null || canExecute(); }
-        public bool CanExecute() { return CanExecute(null); }
         public void Execute(object parameter) { if (CanExecute(parameter)) execute(); }
-        public void Execute() { Execute(null); }
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
     }
 
     public class MvxCommand<T> : IMvxCommand
@@ -233,15 +222,7 @@ namespace Cirrious.MvvmCross.ViewModels
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter) { return canExecute == null || canExecute((T)parameter); }
-        public bool CanExecute() { return CanExecute(null); }
         public void Execute(object parameter) { if (CanExecute(parameter)) execute((T)parameter); }
-        public void Execute() { Execute(null); }
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
     }
 
     public interface IMvxApplication
