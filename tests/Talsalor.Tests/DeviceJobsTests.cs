@@ -56,7 +56,7 @@ namespace Talsalor.Tests
             var d = TestApp.Start();
             Assert.Contains("page 1", d.Run("tap button_action_back"));
             Assert.Contains("page 0", d.Run("tap button_action_next"));
-            Assert.Contains("page 3", d.Run("tap button_action_back", "tap button_action_back", "tap button_action_back"));
+            Assert.Contains("page 4", d.Run("tap button_action_back", "tap button_action_back", "tap button_action_back", "tap button_action_back"));
             Assert.Contains("[activity] FirstView", d.Run("tap button_action_back"));
             Assert.True(Settings.Contains("walkthrough"));
             Mvx.IocConstruct<FirstViewModel>().RedoWalkthroughCommand.Execute(null);
@@ -126,7 +126,8 @@ namespace Talsalor.Tests
             Assert.Contains("[activity] SecondWalkthroughView", d.Run("tap button_action_skip", "tap signupButton", "type fullnameText Sue", "type emailText " + email, "type passwordText secret9", "tap signupButton", "dialog positive"));
             Assert.Contains("page 1", d.Run("tap btnNextSlide"));
             Assert.Contains("page 0", d.Run("tap btnPreviousSlide"));
-            Assert.Contains("[activity] AccountHomeView", d.Run("tap btnSkip"));
+            Assert.Contains("page 3", d.Run("tap btnNextSlide", "tap btnNextSlide", "tap btnNextSlide"));
+            Assert.Contains("[activity] AccountHomeView", d.Run("tap btnNextSlide"));
             Assert.True(Settings.Contains("secondwalkthrough"));
         }
     

@@ -338,7 +338,7 @@ namespace Android.Support.V4.View
 
 	/// <summary>
 	/// Keeps the current page and its neighbours (OffscreenPageLimit) made; changing the current page tells
-	/// the listeners: selected, settling, scrolled to it, idle.
+	/// the listeners as Android does: settling (smooth only), selected, scrolled to it, idle (smooth only).
 	/// </summary>
 	public class ViewPager : ViewGroup
 	{
@@ -392,10 +392,10 @@ namespace Android.Support.V4.View
 			if (item == current) return;
 			current = item;
 			Populate();
+			if (smoothScroll) foreach (var l in Listeners()) l.OnPageScrollStateChanged(ScrollStateSettling);
 			foreach (var l in Listeners()) l.OnPageSelected(item);
-			foreach (var l in Listeners()) l.OnPageScrollStateChanged(ScrollStateSettling);
 			foreach (var l in Listeners()) l.OnPageScrolled(item, 0f, 0);
-			foreach (var l in Listeners()) l.OnPageScrollStateChanged(ScrollStateIdle);
+			if (smoothScroll) foreach (var l in Listeners()) l.OnPageScrollStateChanged(ScrollStateIdle);
 		}
 
 		IEnumerable<IOnPageChangeListener> Listeners() { return (listener == null ? listeners : listeners.Concat(new[] { listener })).ToList(); }
