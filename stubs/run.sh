@@ -5,7 +5,7 @@ cd "$(dirname "$0")/.."
 PORT="${PORT:-8888}"
 dotnet build stubs/Device/Device.csproj -nologo -v q >&2
 dotnet build stubs/TalsalorServer/TalsalorServer.csproj -nologo -v q >&2
-dotnet stubs/TalsalorServer/bin/Debug/net10.0/TalsalorServer.dll --port "$PORT" --seed stubs/TalsalorServer/seed.json > "${SERVER_LOG:-/tmp/talsalor-server.log}" 2>&1 &
+dotnet stubs/TalsalorServer/bin/Debug/net10.0/TalsalorServer.dll --port "$PORT" --seed stubs/TalsalorServer/seed.json --store "${TALSALOR_SERVER_DATA:-$HOME/.talsalor-server.json}" > "${SERVER_LOG:-/tmp/talsalor-server.log}" 2>&1 &
 SERVER=$!
 trap 'kill $SERVER 2>/dev/null' EXIT
 sleep 1

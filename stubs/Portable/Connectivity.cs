@@ -39,6 +39,7 @@ namespace Plugin.Connectivity
     public class ConnectivityImplementation : IConnectivity
     {
         bool connected = true;
+        IWebProxy online;
 
         public bool IsConnected
         {
@@ -47,8 +48,19 @@ namespace Plugin.Connectivity
 
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 
+        /// <summary>Without network the app's requests fail: they go to a proxy where nothing answers until it is back.</summary>
         public void SetConnected(bool value)
         {
+            if (connected && !value)
+            {
+                online = HttpClient.DefaultProxy;
+                var nowhere = new TcpListener(IPAddress.Loopback, 0);
+                nowhere.Start();
+                HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)nowhere.LocalEndpoint).Port, true);
+                nowhere.Stop();
+            }
+            else if (!connected && value)
+                HttpClient.DefaultProxy = online;
             connected = value;
             var handler = ConnectivityChanged;
             if (handler != null)

@@ -28,17 +28,26 @@ namespace TalsalorServer
         /// </summary>
         public string CertificatePath { get { return Path.Combine(Dir, "cert.pem"); } }
 
-        public static Server Start(int port = 0, string seedPath = null)
+        /// <summary>
+        /// With a store the accounts are loaded from it (from the seed while it does not exist yet) and written back.
+        /// </summary>
+        public static Server Start(int port = 0, string seedPath = null, string storePath = null)
         {
-            return new Server(port, seedPath);
+            return new Server(port, seedPath, storePath);
         }
 
-        Server(int port, string seedPath)
+        Server(int port, string seedPath, string storePath)
         {
             certificate = X509Certificate2.CreateFromPemFile(CertificatePath, Path.Combine(Dir, "key.pem"));
             catalogue = Gzip(File.ReadAllBytes(Path.Combine(Dir, "games.json")));
-            if (seedPath != null)
+            store = storePath;
+            if (store != null && File.Exists(store))
+                accounts.AddRange(Newtonsoft.Json.JsonConvert.DeserializeObject<List<Account>>(File.ReadAllText(store)));
+            else if (seedPath != null)
+            {
                 Seed(File.ReadAllText(seedPath));
+                Save();
+            }
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             ProxyPort = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -180,15 +189,17 @@ namespace TalsalorServer
         public static void Main(string[] args)
         {
             int port = 0;
-            string seed = null;
+            string seed = null, store = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--port")
                     port = int.Parse(args[i + 1]);
                 else if (args[i] == "--seed")
                     seed = args[i + 1];
+                else if (args[i] == "--store")
+                    store = args[i + 1];
             }
-            var server = Start(port, seed);
+            var server = Start(port, seed, store);
             Console.WriteLine("proxy 127.0.0.1:" + server.ProxyPort);
             Thread.Sleep(Timeout.Infinite);
         }

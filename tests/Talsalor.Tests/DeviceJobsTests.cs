@@ -231,17 +231,17 @@ namespace Talsalor.Tests
             Assert.Equal("pat@example.com", (string)ticket["requester"]["email"]);
             Assert.Equal("ANDROID", (string)ticket["custom_fields"][0]["value"]);
             Assert.Contains("[fragment] AccountInfoView", d.Run("dialog positive"));
-            TestApp.Reachable(false);
             try
             {
-                Assert.Contains("[dialog]", d.Run("select menu_list 6", "type txtDescription Again", "tap btnSubmit"));
+                Assert.Contains("[dialog] Not sent", d.Run("network off", "select menu_list 6", "type txtDescription Again", "tap btnSubmit"));
+                d.Run("dialog positive");
+                Assert.StartsWith("http", d.ExternalIntents.Last().Data.ToString());
             }
             finally
             {
-                TestApp.Reachable(true);
+                d.Run("network on");
             }
-            d.Run("dialog positive");
-            Assert.StartsWith("http", d.ExternalIntents.Last().Data.ToString());
+            Assert.Contains("[dialog] Thank you", d.Run("select menu_list 6", "type txtDescription Again", "tap btnSubmit"));
         }
 
         [Fact]
