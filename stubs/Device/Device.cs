@@ -92,8 +92,8 @@ namespace Talsalor.Device
         }
 
         /// <summary>
-        /// Waits until the UI thread has had nothing to do for a while, no HTTP request, probe or async handler of
-        /// the app is under way and the screen stays the same, then returns it.
+        /// Waits until the UI thread has had nothing to do for a while, no HTTP request, probe, download cache request
+        /// or async handler of the app is under way and the screen stays the same, then returns it.
         /// </summary>
         public string Settle(int quietMs = 300, int maxMs = 10000)
         {
@@ -115,10 +115,10 @@ namespace Talsalor.Device
 
         int requests;
 
-        /// <summary>Counts the app's HTTP requests and reachability probes under way.</summary>
+        /// <summary>Counts the app's HTTP requests, reachability probes and download cache requests under way.</summary>
         void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener" || listener.Name == "Plugin.Connectivity")
+            if (listener.Name == "HttpHandlerDiagnosticListener" || listener.Name == "Plugin.Connectivity" || listener.Name == "Cirrious.MvvmCross.Plugins.DownloadCache")
                 listener.Subscribe(new Requests(this));
         }
 
@@ -131,9 +131,9 @@ namespace Talsalor.Device
             public Requests(Device device) { this.device = device; }
             public void OnNext(KeyValuePair<string, object> e)
             {
-                if (e.Key == "System.Net.Http.HttpRequestOut.Start" || e.Key == "Probe.Start")
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start" || e.Key == "Probe.Start" || e.Key == "Download.Start")
                     Interlocked.Increment(ref device.requests);
-                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop")
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop" || e.Key == "Download.Stop")
                 {
                     // A request begun before this device was switched on ends without its start counted here.
                     if (Interlocked.Decrement(ref device.requests) < 0)

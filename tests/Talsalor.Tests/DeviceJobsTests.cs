@@ -106,7 +106,9 @@ namespace Talsalor.Tests
             Assert.Contains("[activity] SignUpView", screen);
             screen = d.Run("type fullnameText Sam Sign", "type emailText pat@example.com", "type passwordText secret9", "tap signupButton");
             Assert.Contains("An account with this e-mail already exists", screen);
-            Assert.Contains("[activity] TermsOfServiceView", d.Run("tap terms_label"));
+            screen = d.Run("tap terms_label");
+            Assert.Contains("[activity] TermsOfServiceView", screen);
+            Assert.Contains("<h1>Terms of service</h1>", screen);
             Assert.Contains("[activity] SignUpView", d.Run("tap accept_button"));
             var email = "sam" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@example.com";
             Assert.Contains("[dialog] Sign up Successful", d.Run("type emailText " + email, "tap signupButton"));

@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross 3's File and DownloadCache plugins: a real file store under the app's data folder and a
 // download cache that really downloads with HttpClient (see README).
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -121,8 +122,12 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
             this.maxFileAge = maxFileAge;
         }
 
+        /// <summary>Requests under way, from the call until success or error has returned, are told here.</summary>
+        static readonly DiagnosticListener requests = new DiagnosticListener("Cirrious.MvvmCross.Plugins.DownloadCache");
+
         public void RequestLocalFilePath(string httpSource, Action<string> success, Action<Exception> error)
         {
+            requests.Write("Download.Start", httpSource);
             Task.Run(async () =>
             {
                 string path;
@@ -150,7 +155,7 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
                     return;
                 }
                 success(path);
-            });
+            }).ContinueWith(t => requests.Write("Download.Stop", httpSource));
         }
 
         static string Hash(string url)
