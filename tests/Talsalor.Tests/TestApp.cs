@@ -55,15 +55,15 @@ namespace Talsalor.Tests
             {
                 var s = Server;
                 if (newDevice)
-                {
                     Environment.SetEnvironmentVariable("TALSALOR_DATA", Path.Combine(Path.GetTempPath(), "talsalor-tests-" + Guid.NewGuid().ToString("N")));
-                    // The process outlives a device: its config service downloads the config again into the new data folder.
-                    if (device != null)
-                        Mvx.Resolve<IConfigService>().DeserializeYAML();
-                }
                 ((ConnectivityImplementation)CrossConnectivity.Current).SetConnected(connected);
+                var booted = device != null;
                 device?.Dispose();
                 device = new Device.Device();
+                // The process outlives a device: its config service downloads the config again into the new data folder,
+                // which the new device waits for.
+                if (newDevice && booted)
+                    Mvx.Resolve<IConfigService>().DeserializeYAML();
                 LastScreen = device.Boot();
                 return device;
             }
