@@ -114,6 +114,8 @@ namespace Talsalor.Device
         }
 
         int requests;
+        /// <summary>The requests counted: HttpClient's by their activity, probes and download cache requests by what they tell.</summary>
+        readonly ConcurrentDictionary<object, bool> underWay = new ConcurrentDictionary<object, bool>(ReferenceEqualityComparer.Instance);
 
         /// <summary>Counts the app's HTTP requests, reachability probes and download cache requests under way.</summary>
         void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
@@ -131,13 +133,16 @@ namespace Talsalor.Device
             public Requests(Device device) { this.device = device; }
             public void OnNext(KeyValuePair<string, object> e)
             {
+                var request = e.Key.StartsWith("System.Net.Http.") ? System.Diagnostics.Activity.Current : e.Value;
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start" || e.Key == "Probe.Start" || e.Key == "Download.Start")
-                    Interlocked.Increment(ref device.requests);
-                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop" || e.Key == "Download.Stop")
                 {
-                    // A request begun before this device was switched on ends without its start counted here.
-                    if (Interlocked.Decrement(ref device.requests) < 0)
-                        Interlocked.Exchange(ref device.requests, 0);
+                    if (device.underWay.TryAdd(request, true))
+                        Interlocked.Increment(ref device.requests);
+                }
+                // A request begun before this device was switched on ends without its start counted here: it is not the device's.
+                else if ((e.Key == "System.Net.Http.HttpRequestOut.Stop" || e.Key == "Probe.Stop" || e.Key == "Download.Stop") && device.underWay.TryRemove(request, out _))
+                {
+                    Interlocked.Decrement(ref device.requests);
                     device.lastWork = Environment.TickCount64;
                 }
             }

@@ -72,14 +72,15 @@ namespace Plugin.Connectivity
         {
             if (!connected)
                 return false;
-            probes.Write("Probe.Start", host);
+            var probe = new { Host = host, Port = port };
+            probes.Write("Probe.Start", probe);
             try
             {
                 return await Probe(host, port, msTimeout);
             }
             finally
             {
-                probes.Write("Probe.Stop", host);
+                probes.Write("Probe.Stop", probe);
             }
         }
 

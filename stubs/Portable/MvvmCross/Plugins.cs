@@ -127,7 +127,8 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
 
         public void RequestLocalFilePath(string httpSource, Action<string> success, Action<Exception> error)
         {
-            requests.Write("Download.Start", httpSource);
+            var request = new { Url = httpSource };
+            requests.Write("Download.Start", request);
             Task.Run(async () =>
             {
                 string path;
@@ -155,7 +156,7 @@ namespace Cirrious.MvvmCross.Plugins.DownloadCache
                     return;
                 }
                 success(path);
-            }).ContinueWith(t => requests.Write("Download.Stop", httpSource));
+            }).ContinueWith(t => requests.Write("Download.Stop", request));
         }
 
         static string Hash(string url)
