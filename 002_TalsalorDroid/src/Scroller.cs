@@ -27,9 +27,10 @@ namespace Talsalor.Droid
 		{
 			var view = (View)GetChildAt(ChildCount - 1);
 
-			// The match must be exact. For example, a child with Bottom 1500 and Top 0, Height
-			// 1000 and ScrollY 500 gives 0 and fires.
-			if (view.Bottom - (Height + ScrollY + view.Top) == 0)
+			// The child's bottom is in this view's coordinates, so its top margin and the top
+			// padding are already in it. For example, a child with Bottom 1500, Height 1000 and
+			// ScrollY 500 gives 0 and fires; bottom padding or margin makes it negative there.
+			if (view.Bottom - (Height + ScrollY) <= 0)
 			{
 				if (ScrollReachedBottom != null)
 				{

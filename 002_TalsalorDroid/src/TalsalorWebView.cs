@@ -26,9 +26,10 @@ namespace Talsalor.Droid
 
 		protected override void OnScrollChanged (int l, int t, int oldl, int oldt)
 		{
-			// Compares the top offset t with ContentHeight. Once t has reached it, every later
-			// scroll event fires again.
-			if (t >= ContentHeight) {
+			// ContentHeight is in density-independent pixels, t and Height in screen pixels: the
+			// bottom is reached once the viewport's bottom edge meets the scaled content height.
+			// Every later scroll event at the bottom fires again.
+			if (t + Height >= (int)(ContentHeight * Resources.DisplayMetrics.Density)) {
 				if (ScrollReachedBottom != null) {
 					ScrollReachedBottom (this, new EventArgs ());
 				}

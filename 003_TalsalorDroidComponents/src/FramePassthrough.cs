@@ -48,10 +48,11 @@ namespace Talsalor.Droid.Components
 			if (v is ViewGroup)
 			{
 				View vg = v;
+				// Offsets accumulate so nested children are tested in this layout's coordinates.
+				int parentLeft = vg.Left;
+				int parentTop = vg.Top;
 				do
 				{
-					int parentLeft = vg.Left;
-					int parentTop = vg.Top;
 					vg = ((ViewGroup)vg).AsEnumerable().Where(c => c.Visibility == ViewStates.Visible).Where(c =>
 					{
 						var left = parentLeft + c.Left;
@@ -107,6 +108,14 @@ namespace Talsalor.Droid.Components
 		{
 			children.Add(new Rectangle(child.Top, child.Left, child.Width, child.Height), child);
 
+		}
+
+		// A removed child no longer takes touches where it was.
+		public override void OnViewRemoved(View child)
+		{
+			base.OnViewRemoved(child);
+			foreach (var c in children.Where(c => c.Value == child).ToList())
+				children.Remove(c.Key);
 		}
 
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)

@@ -136,6 +136,14 @@ namespace Talsalor.Droid.Components
 			children.Add(rec, child);
 		}
 
+		// A removed child no longer takes touches where it was.
+		public override void OnViewRemoved(View child)
+		{
+			base.OnViewRemoved(child);
+			foreach (var c in children.Where(c => c.Value == child).ToList())
+				children.Remove(c.Key);
+		}
+
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
 		{
 			base.OnLayout(changed, l, t, r, b);

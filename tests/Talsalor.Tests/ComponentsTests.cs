@@ -73,6 +73,9 @@ namespace Talsalor.Tests
             layout.CapturePassthrough = true;
             layout.DispatchTouchEvent(Down(400, 400));
             Assert.Null(last.View);
+            layout.RemoveView(group);
+            layout.DispatchTouchEvent(Down(130, 130));
+            Assert.Null(last.View);
         }
 
         [Fact]
@@ -86,6 +89,21 @@ namespace Talsalor.Tests
             Assert.Same(opaque, target);
             target = null;
             Assert.False(layout.DispatchTouchEvent(Down(150, 190)));
+            Assert.Null(target);
+
+            // A group two deep: inner at (60,60) in the group, its leaf at (10,10)-(30,30), so (170,170)-(190,190) here.
+            var inner = new FrameLayout(Application.Context);
+            var leaf = new Opaque(Application.Context);
+            inner.AddView(leaf);
+            ((ViewGroup)group).AddView(inner);
+            inner.Layout(60, 60, 100, 100);
+            leaf.Layout(10, 10, 30, 30);
+            Assert.True(layout.DispatchTouchEvent(Down(180, 180)));
+            Assert.Same(leaf, target);
+
+            target = null;
+            layout.RemoveView(group);
+            Assert.False(layout.DispatchTouchEvent(Down(130, 130)));
             Assert.Null(target);
         }
 

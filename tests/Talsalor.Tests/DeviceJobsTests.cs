@@ -26,6 +26,16 @@ namespace Talsalor.Tests
             var again = TestApp.Start(newDevice: false).Run();
             Assert.Contains("[activity] AccountHomeView", again);
             Assert.Contains("Welcome back, Pat Parent", again);
+            var pat = TestApp.Server.Accounts.First(a => a.Email == "pat@example.com");
+            pat.Password = "changed1";
+            try
+            {
+                Assert.Contains("[activity] FirstView", TestApp.Start(newDevice: false).Run());
+            }
+            finally
+            {
+                pat.Password = "secret1";
+            }
         }
 
         [Fact]
@@ -47,6 +57,7 @@ namespace Talsalor.Tests
             var offline = TestApp.Start(connected: false);
             Assert.Contains("[toast] Connection failed. Retrying", TestApp.LastScreen);
             Assert.Contains("[activity] LoadingView", TestApp.LastScreen);
+            Assert.Contains("[activity] LoadingView", offline.Run("network off"));
             Assert.Contains("[activity] WalkthroughView", offline.Run("network on"));
         }
 
@@ -198,6 +209,9 @@ namespace Talsalor.Tests
             d.InstalledPackages.Add("com.android.vending");
             d.Run("select menu_list 0", "select menu_list 3", "select gameList 0");
             Assert.StartsWith("market://details?id=com.example.", d.ExternalIntents.Last().Data.ToString());
+            // Puzzle Pond is first in the catalogue and third on the Featured tab shown.
+            d.Run("select menu_list 0", "open talsalor://games?id=com.example.game1");
+            Assert.Equal(2, ((Android.Widget.AdapterView)d.TopActivity.FindViewById(Talsalor.Droid.Resource.Id.gameList)).SelectedItemPosition);
         }
 
         [Fact]
@@ -208,6 +222,7 @@ namespace Talsalor.Tests
             var screen = d.Run("select menu_list 4");
             Assert.Contains("[fragment] NewsView", screen);
             Assert.Contains("com_appboy_card_title (TextView) \"Set the allowance\"", screen);
+            Assert.DoesNotContain("name_count", screen);
         }
 
         [Fact]

@@ -100,6 +100,7 @@ namespace Talsalor.Tests
         public void Config_urls_and_default_limit_reach_the_settings_and_games_fill_the_lists()
         {
             var config = Mvx.Resolve<IConfigService>().Configuration;
+            Assert.True(Task.Run(() => Mvx.Resolve<IConfigService>().Configuration).Wait(10000));
             var settings = Mvx.Resolve<ISettings>();
             Assert.Equal(config.urls.games, settings.Get<string>(ConfigSettingsKeys.games));
             Assert.Equal(5, settings.Get<int>(ConfigSettingsKeys.limit));
@@ -120,6 +121,13 @@ namespace Talsalor.Tests
             played.Start();
             Assert.True(playedLoaded.Wait(10000));
             Assert.Equal(games.Games.Count, played.Games.Count);
+
+            var notGames = new PlayedGamesViewModel("https://static.config.example/config/ANDROID/1.0/config.yaml", Mvx.Resolve<ICompressionService>());
+            var failed = new ManualResetEventSlim();
+            notGames.PropertyChanged += (s, e) => { if (notGames.Games != null) failed.Set(); };
+            notGames.Start();
+            Assert.True(failed.Wait(10000));
+            Assert.Empty(notGames.Games);
         }
 
         [Fact]

@@ -97,6 +97,9 @@ namespace Talsalor.Droid.Views
 
 				Drawable MenuIconVector = null;
 				
+				// A recycled row may have shown the badge; only the News row shows it again.
+				result.FindViewById<TextView>(Resource.Id.name_count).Visibility = ViewStates.Gone;
+
 				switch(menuItem.MenuItem)
 				{
 					case MenuItem.Home:
@@ -134,8 +137,7 @@ namespace Talsalor.Droid.Views
 						MenuIconVector =
 							activity.Resources.GetDrawable( Resource.Drawable.icon_menu_inbox );
 						
-						// The badge is only ever shown, never hidden here, so a recycled row can
-						// keep it after the count drops to zero.
+						// The badge, hidden above, is shown while the count is above zero.
 						if (activity.UnreadCount > 0)
 						{
 							var c = result.FindViewById<TextView>(Resource.Id.name_count);

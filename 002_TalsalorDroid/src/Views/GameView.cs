@@ -126,7 +126,9 @@ namespace Talsalor.Droid.Views
 
 						if (game != null)
 						{
-							var index = ViewModel.Games.IndexOf(game);
+							// The row in the shown tab's list; -1, where that tab lacks the game,
+							// selects nothing.
+							var index = SelectGamesList(selected).Cast<Talsalor.Services.Game>().ToList().IndexOf(game);
 
 							gameList.SetSelection(index);
 						}
@@ -188,7 +190,7 @@ namespace Talsalor.Droid.Views
 
             if (isGooglePresent)
             {
-                ViewModel.AppStoreLoad += (Talsalor.Services.Game game) => 
+                ViewModel.AppStoreLoad += appStoreLoad = (Talsalor.Services.Game game) => 
                     {
 						var intent = new Intent(Intent.ActionView);
                         intent.SetData(Android.Net.Uri.Parse(string.Format("market://details?id={0}",game.Id)));
@@ -197,7 +199,7 @@ namespace Talsalor.Droid.Views
 			}
             else
             {
-                ViewModel.AppStoreLoad += (Talsalor.Services.Game game) => 
+                ViewModel.AppStoreLoad += appStoreLoad = (Talsalor.Services.Game game) => 
                     {
                         Toast.MakeText(this.Activity, Resource.String.google_play_missing, ToastLength.Long).Show();
                     };
@@ -205,6 +207,16 @@ namespace Talsalor.Droid.Views
 
  
 			return view;
+        }
+
+        // The store handler of the current view; it is removed with the view, so a view created
+        // again from the back stack does not add a second one.
+        OpenAppStore appStoreLoad;
+
+        public override void OnDestroyView()
+        {
+            ViewModel.AppStoreLoad -= appStoreLoad;
+            base.OnDestroyView();
         }
 
 		/// <summary>

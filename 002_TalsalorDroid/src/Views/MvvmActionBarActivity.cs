@@ -181,17 +181,17 @@ namespace Talsalor.Droid.Views
           this.Window.SetFlags (WindowManagerFlags.DrawsSystemBarBackgrounds, WindowManagerFlags.DrawsSystemBarBackgrounds);
         }
       });
-      if (this.ActionBar != null) {
+      if (this.SupportActionBar != null) {
 
-        this.ActionBar.SetDisplayUseLogoEnabled (true);
-        this.ActionBar.SetLogo (Resource.Drawable.only_talsalor);
-        this.ActionBar.SetDisplayShowHomeEnabled (true);
-        this.ActionBar.SetDisplayShowTitleEnabled (false);
+        this.SupportActionBar.SetDisplayUseLogoEnabled (true);
+        this.SupportActionBar.SetLogo (Resource.Drawable.only_talsalor);
+        this.SupportActionBar.SetDisplayShowHomeEnabled (true);
+        this.SupportActionBar.SetDisplayShowTitleEnabled (false);
       }
 
       If (Android.OS.BuildVersionCodes.JellyBeanMr2, () => {
-        if (this.ActionBar != null)
-          this.ActionBar.SetHomeAsUpIndicator (Resource.Drawable.ic_ab_back_holo_dark);
+        if (this.SupportActionBar != null)
+          this.SupportActionBar.SetHomeAsUpIndicator (Resource.Drawable.ic_ab_back_holo_dark);
       });
     }
 

@@ -50,9 +50,9 @@ namespace Talsalor.Droid.Views
       // Apply must run after every Bind call; bindings added later would not take effect.
       Bindings.Apply ();
 
-      // These handlers are attached each time the view is created, so a view that is created again
-      // adds handlers a second time.
-      ViewModel.TicketSubmitted += delegate(object sender, TicketSubmitEventArgs e) {
+      // These handlers are attached each time the view is created and removed with the view in
+      // OnDestroyView, so a view that is created again has one of each.
+      ViewModel.TicketSubmitted += ticketSubmitted = delegate(object sender, TicketSubmitEventArgs e) {
         if (e.Success)
         {
           HideSoftKeyboard (description);
@@ -72,11 +72,21 @@ namespace Talsalor.Droid.Views
           }, false);
         }
       };
-      ViewModel.TicketLogging += delegate(object sender, TicketLoggingEventArgs e) {
+      ViewModel.TicketLogging += ticketLogging = delegate(object sender, TicketLoggingEventArgs e) {
         Console.WriteLine (e.Item);
       };
 
       return view;
+    }
+
+    EventHandler<TicketSubmitEventArgs> ticketSubmitted;
+    EventHandler<TicketLoggingEventArgs> ticketLogging;
+
+    public override void OnDestroyView ()
+    {
+      ViewModel.TicketSubmitted -= ticketSubmitted;
+      ViewModel.TicketLogging -= ticketLogging;
+      base.OnDestroyView ();
     }
 
     public override void OnResume ()

@@ -39,9 +39,9 @@ namespace Talsalor.Droid.Components.Utils
 		public StateListDrawable build(Context ctx)
 		{
 			StateListDrawable res = new StateListDrawable();
-			GradientDrawable shape = (GradientDrawable)ctx.CompatDrawable(Resource.Drawable.badge);
-			// The pressed copy is built from the constant state and mutated, so its colour can be
-			// set without changing the normal shape.
+			// Both shapes are mutated, so setting their colours changes neither the resource's
+			// shared state nor each other.
+			GradientDrawable shape = (GradientDrawable)ctx.CompatDrawable(Resource.Drawable.badge).Mutate();
 			GradientDrawable shapePressed = (GradientDrawable)((Drawable)shape).GetConstantState().NewDrawable().Mutate();
 			shape.SetColor(mColor);
 			shapePressed.SetColor(mColorPressed);

@@ -387,7 +387,10 @@ namespace Android.Views
 			children.RemoveAt(index);
 			child.parent = null;
 			child.DispatchAttached(false);
+			OnViewRemoved(child);
 		}
+
+		public virtual void OnViewRemoved(View child) { }
 
 		public virtual void RemoveAllViews()
 		{

@@ -49,10 +49,10 @@ namespace Talsalor.Startup
         }
 
         /// <summary>
-        /// Static, so it is shared across instances. An AutoResetEvent lets one waiting read
-        /// through per Set and then resets.
+        /// Static, so it is shared across instances. A ManualResetEvent stays set once the
+        /// download has ended, so every later read goes through.
         /// </summary>
-        private static AutoResetEvent opsAreDone = new AutoResetEvent(false);
+        private static ManualResetEvent opsAreDone = new ManualResetEvent(false);
         Configuration _configuration;
 
         public Configuration Configuration

@@ -123,18 +123,17 @@ namespace Talsalor.ViewModels
         }
 
         /// <summary>
-        /// Unsubscribes before checking, so only the first change is handled, whether or not it is
-        /// a connection.
+        /// Unsubscribes on the first change that is a connection; changes before it are ignored.
         /// </summary>
         void Current_ConnectivityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
         {
             logger.Debug("ENTER:LoadingViewModel.Current_ConnectivityChanged");
-            //UnSubscribe
-            CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
 
             // We are connected again?
             if (e.IsConnected)
             {
+                //UnSubscribe
+                CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
                 // Polling runs off the UI thread. Authentication is sent back to the main thread
                 // because it navigates and raises property changes.
                 Task.Run(async () =>
@@ -210,6 +209,8 @@ namespace Talsalor.ViewModels
                 else
                 {
                     PerformAuthenticateEvent(false, result.Message);
+                    ShowViewModel<FirstViewModel>(true);
+                    InFlight = false;
                 }
             }
             else

@@ -72,13 +72,21 @@ namespace Talsalor.ViewModels
 
                     if (fileStore.Exists(s))
                     {
-						using (var fileReader = fileStore.OpenRead(s))
-						using (var decompressedFile = compression.Decompress(fileReader))
-						using (var reader = new StreamReader(decompressedFile))
+                        try
                         {
-							var data = JsonConvert.DeserializeObject<GameData>(reader.ReadToEnd());
+							using (var fileReader = fileStore.OpenRead(s))
+							using (var decompressedFile = compression.Decompress(fileReader))
+							using (var reader = new StreamReader(decompressedFile))
+							{
+								var data = JsonConvert.DeserializeObject<GameData>(reader.ReadToEnd());
 
-							Games = data.games;
+								Games = data.games;
+							}
+                        }
+                        catch (Exception)
+                        {
+                            // A file that is not compressed JSON is taken as a failed download.
+                            Games = new List<Game>();
                         }
                     }
                 }), new Action<Exception>((Exception e) =>

@@ -27,7 +27,8 @@ namespace Talsalor.ViewModels
             {
 				var typeInfo = typeof (App);
 				var stream = typeInfo.GetTypeInfo().Assembly.GetManifestResourceStream(typeInfo.Namespace + ".tos.html");
-				return new StreamReader(stream).ReadToEnd(); 
+				using (var reader = new StreamReader(stream))
+					return reader.ReadToEnd(); 
 			}
         }
     }

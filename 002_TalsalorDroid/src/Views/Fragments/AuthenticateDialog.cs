@@ -28,6 +28,12 @@ namespace Talsalor.Droid.Views.Fragments
             this.success = success;
         }
 
+        // The fragment manager re-creates the dialog through this constructor when the activity
+        // is re-created; the callback belonged to the old activity, so the new dialog has none.
+        public AuthenticateDialog()
+        {
+        }
+
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
             EnsureBindingContextSet(savedInstanceState);
