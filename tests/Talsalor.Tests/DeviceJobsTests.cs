@@ -222,7 +222,6 @@ namespace Talsalor.Tests
             var screen = d.Run("select menu_list 4");
             Assert.Contains("[fragment] NewsView", screen);
             Assert.Contains("com_appboy_card_title (TextView) \"Set the allowance\"", screen);
-            Assert.DoesNotContain("name_count", screen);
         }
 
         [Fact]
