@@ -61,7 +61,7 @@ namespace Talsalor.Droid
 							(s, e) => { if (handler != null) handler((DialogButtonType) e.Which); });
 						break;
 					case AlertType.Error:
-						builder.SetIcon(2130837667);
+						builder.SetIcon(Resource.Drawable.icon_error);
 						builder = builder.SetPositiveButton(Resource.String.Ok,
 							(s, e) => { if (handler != null) handler((DialogButtonType) e.Which); });
 						break;

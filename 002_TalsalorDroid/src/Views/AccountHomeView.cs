@@ -206,7 +206,7 @@ namespace Talsalor.Droid.Views
 			view.Measure(0, 0);
 			Bitmap bitmap = Bitmap.CreateBitmap(view.MeasuredWidth, view.MeasuredHeight, Bitmap.Config.Argb8888);
 			Canvas canvas = new Canvas(bitmap);
-			view.Layout(0, 0, view.MeasuredWidth * 2, view.MeasuredHeight * 2);
+			view.Layout(0, 0, view.MeasuredWidth, view.MeasuredHeight);
 			view.Invalidate();
 			view.Draw(canvas);
 			return bitmap;
@@ -503,7 +503,7 @@ namespace Talsalor.Droid.Views
 
 			IfExpr(x => (int)x >= 21, () => 
 			{
-				drawer.SetStatusBarBackgroundColor(Resource.Color.menucolorprimarydark);
+				drawer.SetStatusBarBackgroundColor(Resources.GetColor(Resource.Color.menucolorprimarydark).ToArgb());
 			});
 
 			parentName.Text = AccountInfo.Parent.Name;

@@ -280,9 +280,8 @@ namespace Talsalor.Droid.Views
                 series.ColorModel.CustomColors = new List<Java.Lang.Integer> { (Java.Lang.Integer)(Java.Lang.Object)dark_blue.ToArgb() };
             }
 
-			// LabelFormat is a fixed pattern with a dollar sign, regardless of the currency code
-			// used in the sentence below.
-			series.DataMarker.LabelStyle.LabelFormat = "$0";
+			// LabelFormat carries the symbol of the limit's currency, as the sentence below does.
+			series.DataMarker.LabelStyle.LabelFormat = Currency.GetInstance(limit.CurrencyCode).Symbol + "0";
 			series.DataMarker.LabelStyle.TextSize = Resources.GetDimension(Resource.Dimension.count_down_text);
 
             currentChart.Series.Add(series);

@@ -11,7 +11,7 @@ namespace Talsalor.Droid.Views
 	/// Raises BackStackChanged with the current back stack depth each time the fragment manager
 	/// reports a change; the activity is passed as sender.
 	/// </summary>
-	internal class BackStackListener<TViewModel> : Java.Lang.Object, FragmentManager.IOnBackStackChangedListener where TViewModel : Cirrious.MvvmCross.ViewModels.MvxViewModel
+	internal class BackStackListener<TViewModel> : Java.Lang.Object, Android.Support.V4.App.FragmentManager.IOnBackStackChangedListener where TViewModel : Cirrious.MvvmCross.ViewModels.MvxViewModel
 	{
 		private readonly Activity activity;
 		public BackStackListener(Activity activity)

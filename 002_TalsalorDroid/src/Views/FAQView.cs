@@ -55,7 +55,8 @@ namespace Talsalor.Droid.Views
             {
                 LinearLayout broughtBy = view.FindViewById<LinearLayout>(Resource.Id.broughtby);
                 // Runs on every global layout, resizing the coach mark's top area to end at the
-                // bottom of the "brought by" section.
+                // bottom of the "brought by" section. New layout params request another layout, so
+                // they are set only when the height changes.
                 view.ViewTreeObserver.GlobalLayout += (s, e) =>
                 {
                     var location = new int[2];
@@ -63,8 +64,11 @@ namespace Talsalor.Droid.Views
 
 					// The window y-position includes the status bar, so its height is subtracted
 					// to match the coach layout's coordinates.
+					var height = location[1] + broughtBy.Height - StatusBarHeight;
+					if (coach_top.LayoutParameters.Height == height)
+						return;
 					var bb = new Android.Widget.LinearLayout.LayoutParams(
-						new Android.Views.ViewGroup.LayoutParams(coach_top.Width, location[1] + broughtBy.Height - StatusBarHeight));
+						new Android.Views.ViewGroup.LayoutParams(coach_top.Width, height));
 					
                     coach_top.LayoutParameters = bb;
                 };

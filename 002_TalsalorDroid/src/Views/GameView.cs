@@ -285,7 +285,7 @@ namespace Talsalor.Droid.Views
 
 
         /// <summary>
-        /// Elevation saved on resume and restored on stop. The action bar stays flat only while
+        /// Elevation saved on resume and restored on pause. The action bar stays flat only while
         /// this screen is resumed.
         /// </summary>
         private float bar_elevation;
@@ -300,9 +300,9 @@ namespace Talsalor.Droid.Views
             ab.Elevation = 0;
         }
 
-        public override void OnStop()
+        public override void OnPause()
         {
-            base.OnStop();
+            base.OnPause();
             ((Android.Support.V7.App.AppCompatActivity)this.Activity).SupportActionBar.Elevation = bar_elevation;
         }
 	}

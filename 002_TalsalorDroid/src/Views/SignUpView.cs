@@ -67,7 +67,7 @@ namespace Talsalor.Droid.Views
             var termsLabel = FindViewById<TextView>(Resource.Id.terms_label);
             
             // Capitalizes each word, as names are entered.
-            fullnameEditText.InputType = Android.Text.InputTypes.TextVariationPersonName | Android.Text.InputTypes.TextFlagCapWords;
+            fullnameEditText.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPersonName | Android.Text.InputTypes.TextFlagCapWords;
 
             this.Bindings.Bind(passwordEditText)
                 .For(x => x.Text)
@@ -86,7 +86,7 @@ namespace Talsalor.Droid.Views
                 .To<SignUpViewModel>(x => x.SignUpCommand);
                   
             this.Bindings.Bind(progressSpinner)
-                .For(x => x.Visibility)
+                .For("Visible")
                 .To <SignUpViewModel>(x => x.InFlight);
             
             // The bindings declared above only take effect once Apply runs.

@@ -114,26 +114,35 @@ namespace Talsalor.Droid.Views
 			};
 
 			// Uses the view model's remembered period so the same tab comes back after reload.
-			ViewModel.OnTransactionsLoaded += (sender, e) => doUpdateDisplay((int)ViewModel.SelectedTransactionList);
-			tabs.OnTabClicked += (s, e) => doUpdateDisplay(e.TabIndex);
+			ViewModel.OnTransactionsLoaded += transactionsLoaded = (sender, e) => doUpdateDisplay((int)ViewModel.SelectedTransactionList);
+			tabs.OnTabClicked += (s, e) => { ViewModel.SelectedTransactionList = (SelectedTransactionList)e.TabIndex; doUpdateDisplay(e.TabIndex); };
 
 			// Sent both as a page and as a screen event, keyed by the parent's id.
 			Segment.Analytics.Client.Page(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
 			Segment.Analytics.Client.Screen(Talsalor.ViewModels.AccountInfo.Parent.Id.ToString(), TXN_HISTORY_PAGE, new Segment.Model.Properties(), new Options().SetContext(TrackingContext.Instance));
 		}
 
+		// The load handler of the current view; it is removed with the view, so a view created
+		// again from the back stack does not add a second one.
+		EventHandler transactionsLoaded;
+
+		public override void OnDestroyView() {
+			ViewModel.OnTransactionsLoaded -= transactionsLoaded;
+			base.OnDestroyView();
+		}
+
 		public override void OnResume() {
 			base.OnResume();
 
 			var bar = ((Android.Support.V7.App.AppCompatActivity)this.Activity).SupportActionBar;
-			// The current elevation is saved so OnStop can put it back; the flat bar lets the tabs
+			// The current elevation is saved so OnPause can put it back; the flat bar lets the tabs
 			// sit flush under it.
 			bar_elevation = bar.Elevation;
 			bar.Elevation = 0;
 		}
 
-		public override void OnStop() {
-			base.OnStop();
+		public override void OnPause() {
+			base.OnPause();
 
 			var bar = ((Android.Support.V7.App.AppCompatActivity)this.Activity).SupportActionBar;
 			// Restores the value saved in OnResume; OnResume must have run first or the default

@@ -120,7 +120,7 @@ namespace Talsalor.Droid.Views
 			// translates both ways.
 			Bindings.Bind(amount).For (x => x.Text).To ((UpdateAllowanceViewModel vm) => vm.Amount).WithConversion(new IntToStringConverter(), null);
 			Bindings.Bind(Button).To((UpdateAllowanceViewModel vm) => vm.SetAllowanceCommand);
-			Bindings.Bind(ProgressBar).For(x => x.Visibility).To((UpdateAllowanceViewModel vm) => vm.InFlight);
+			Bindings.Bind(ProgressBar).For("Visible").To((UpdateAllowanceViewModel vm) => vm.InFlight);
 			// A binding failure is logged and the form is still shown with whatever bindings
 			// applied.
 			try
@@ -189,15 +189,15 @@ namespace Talsalor.Droid.Views
 					// overlay; other touches are consumed.
 					if(e.View.Equals(seethrough) || e.View.Equals(hamburgerX)) {
 						layout.Visibility = ViewStates.Gone;
-						// Lets the dismissing touch reach the views below, but the assignment
-						// after this block sets it back to handled.
+						// Lets the dismissing touch reach the views below.
 						e.Handled = false;
 						ViewModel.HasSeenCoachMark("cm_Allowance");
 						((IFragmentHost)this.Activity).ShowKeyboard(this.amount, KeyboardAdjustment.Pan);
 						// Records the tutorial as shown so later visits skip the overlay.
 						ViewModel.CoachMarkShown("cm_Allowance");
 					}
-					e.Handled = true;
+					else
+						e.Handled = true;
 				};
 
 				return layout;
