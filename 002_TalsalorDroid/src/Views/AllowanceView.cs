@@ -107,7 +107,7 @@ namespace Talsalor.Droid.Views
             this.Bindings.Bind<EditText>(amountText).For(x => x.Text).To(vm => vm.Amount).WithConversion(new Converters.IntToStringConverter(), null);
             this.Bindings.Bind (button).To (vm => vm.SetAllowanceCommand);
             // The progress bar visibility follows InFlight while the request is running.
-            this.Bindings.Bind<ProgressBar> (progressBar).For ("Visible").To (x => x.InFlight);
+            this.Bindings.Bind<ProgressBar> (progressBar).For (x => x.Visibility).To (x => x.InFlight);
 
             this.Bindings.Apply();
     }

@@ -31,7 +31,7 @@ namespace Talsalor.Droid.Views
         
 			var inFlight = FindViewById<ProgressBar>(Resource.Id.waitingIndicator);
 
-            Bindings.Bind(inFlight).For("Visible").To((LoadingViewModel x) => x.InFlight);
+            Bindings.Bind(inFlight).For(x => x.Visibility).To((LoadingViewModel x) => x.InFlight);
 
             Bindings.Apply ();
 

@@ -132,7 +132,7 @@ namespace Talsalor.Droid.Views
             this.Bindings.Bind(resetPasswordButton).To<SignInViewModel>(x => x.ResetPasswordCommand);
 
             this.Bindings.Bind(loginButton).To <SignInViewModel>(x => x.SignInCommand);
-            this.Bindings.Bind(progressSpinner).For("Visible").To<SignInViewModel>(x => x.InFlight);
+            this.Bindings.Bind(progressSpinner).For(x => x.Visibility).To<SignInViewModel>(x => x.InFlight);
             
             this.Bindings.Apply ();
         }

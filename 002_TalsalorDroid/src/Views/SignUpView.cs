@@ -86,7 +86,7 @@ namespace Talsalor.Droid.Views
                 .To<SignUpViewModel>(x => x.SignUpCommand);
                   
             this.Bindings.Bind(progressSpinner)
-                .For("Visible")
+                .For(x => x.Visibility)
                 .To <SignUpViewModel>(x => x.InFlight);
             
             // The bindings declared above only take effect once Apply runs.

@@ -44,7 +44,7 @@ namespace Talsalor.Droid.Views
       this.Bindings.Bind (submit)
                   .To (x => x.SubmitCommand);
       this.Bindings.Bind(progress)
-                  .For("Visible")
+                  .For(x => x.Visibility)
                   .To(x => x.InFlight);
 
       // Apply must run after every Bind call; bindings added later would not take effect.

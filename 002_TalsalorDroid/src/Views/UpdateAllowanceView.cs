@@ -120,7 +120,7 @@ namespace Talsalor.Droid.Views
 			// translates both ways.
 			Bindings.Bind(amount).For (x => x.Text).To ((UpdateAllowanceViewModel vm) => vm.Amount).WithConversion(new IntToStringConverter(), null);
 			Bindings.Bind(Button).To((UpdateAllowanceViewModel vm) => vm.SetAllowanceCommand);
-			Bindings.Bind(ProgressBar).For("Visible").To((UpdateAllowanceViewModel vm) => vm.InFlight);
+			Bindings.Bind(ProgressBar).For(x => x.Visibility).To((UpdateAllowanceViewModel vm) => vm.InFlight);
 			// A binding failure is logged and the form is still shown with whatever bindings
 			// applied.
 			try
