@@ -139,14 +139,14 @@ namespace Talsalor.Droid.Views
 
       // The immersive flags exist only from KitKat on, so older devices keep the plain fullscreen
       // window flag.
-      IfExpr (x => x >= Android.OS.BuildVersionCodes.KitKat, () => {
+      IfExpr (x => x >= Android.OS.BuildVersionCodes.Kitkat, () => {
         var decorView = Window.DecorView;
         var uiOptions = (int) decorView.SystemUiVisibility;
-        uiOptions |= (int) SystemUi.LowProfile;
-        uiOptions |= (int) SystemUi.Fullscreen;
-        uiOptions |= (int) SystemUi.HideNavigation;
-        uiOptions |= (int) SystemUi.Immersive;
-        uiOptions |= (int) SystemUi.ImmersiveSticky;
+        uiOptions |= (int) SystemUiFlags.LowProfile;
+        uiOptions |= (int) SystemUiFlags.Fullscreen;
+        uiOptions |= (int) SystemUiFlags.HideNavigation;
+        uiOptions |= (int) SystemUiFlags.Immersive;
+        uiOptions |= (int) SystemUiFlags.ImmersiveSticky;
         // The flags are ORed into the existing visibility so that bits already set stay set.
         decorView.SystemUiVisibility = (StatusBarVisibility)uiOptions;
       });

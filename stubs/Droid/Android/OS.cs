@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace Android.OS
 {
-	public enum BuildVersionCodes { JellyBeanMr2 = 18, Kitkat = 19, KitKat = 19, Lollipop = 21, M = 23 }
+	public enum BuildVersionCodes { JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21, M = 23 }
 
 	public static class Build
 	{

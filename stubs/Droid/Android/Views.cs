@@ -29,8 +29,6 @@ namespace Android.Views
 
 	[Flags] public enum SystemUiFlags { LowProfile = 1, HideNavigation = 2, Fullscreen = 4, Immersive = 2048, ImmersiveSticky = 4096 }
 
-	[Flags] public enum SystemUi { LowProfile = 1, HideNavigation = 2, Fullscreen = 4, Immersive = 2048, ImmersiveSticky = 4096 }
-
 	[Flags] public enum StatusBarVisibility { Visible = 0, Hidden = 1 }
 
 	public class InflateException : AndroidException
