@@ -133,13 +133,13 @@ namespace ZendeskServices
 			// Return the inner text and Status Code
 			if (!response.IsSuccessStatusCode)
 			{
-				switch ((int)response.StatusCode)
+				switch (response.StatusCode)
 				{
 				// Only 404 maps to the typed exception; 503 and every other failure surface as
 				// HttpRequestException with the code and reason.
-				case 404:
+				case HttpStatusCode.NotFound:
 					throw new HttpStatusCodeException (HttpStatusCode.NotFound, response.ReasonPhrase);
-				case 503:
+				case HttpStatusCode.ServiceUnavailable:
 					throw new HttpRequestException("Status Code: " + (int)response.StatusCode + " - " + response.ReasonPhrase);
 				default:
 					throw new HttpRequestException("Status Code: " + (int)response.StatusCode + " - " + response.ReasonPhrase);

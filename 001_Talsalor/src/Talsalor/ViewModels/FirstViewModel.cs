@@ -21,7 +21,7 @@ namespace Talsalor.ViewModels
 		/// <summary>
 		/// Signup defaults to 5 per week in the currency service's code.
 		/// </summary>
-		private const int amount = 5;
+		private const int amount = Constants.DEFAULT_ALLOWANCE;
 		private const AllowancePeriodType period = AllowancePeriodType.Week;
 
 		public FirstViewModel(ISettings settings, ICurrencyService currencyService, Talsalor.http.ISdkService sdk)
