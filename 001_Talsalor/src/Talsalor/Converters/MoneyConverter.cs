@@ -51,8 +51,7 @@ namespace Talsalor.Converters
 
         public object Convert (object value, Type targetType, object parameter, CultureInfo culture)
         {
-            double val = System.Convert.ToDouble (value);
-            return formatter (val, culture);
+            return formatter (System.Convert.ToDouble (value), culture);
         }
 
         public object ConvertBack (object value, Type targetType, object parameter, CultureInfo culture)

@@ -83,14 +83,14 @@ namespace Talsalor.Startup
 
                             try
                             {
-                                var c = deserializer.Deserialize<Configuration>(input);
-                                this.settings.Set(ConfigSettingsKeys.api, c.urls.api);
-                                this.settings.Set(ConfigSettingsKeys.games, c.urls.games);
-                                this.settings.Set(ConfigSettingsKeys.voting, c.urls.voting);
-                                this.settings.Set(ConfigSettingsKeys.limit, c.defaults.limit);
+                                var configuration = deserializer.Deserialize<Configuration>(input);
+                                this.settings.Set(ConfigSettingsKeys.api, configuration.urls.api);
+                                this.settings.Set(ConfigSettingsKeys.games, configuration.urls.games);
+                                this.settings.Set(ConfigSettingsKeys.voting, configuration.urls.voting);
+                                this.settings.Set(ConfigSettingsKeys.limit, configuration.defaults.limit);
                                 // If parsing fails, Configuration stays null but the event is
                                 // still set, so readers get null instead of waiting.
-                                this.Configuration = c;
+                                this.Configuration = configuration;
                             }
                             catch(Exception ex)
                             {

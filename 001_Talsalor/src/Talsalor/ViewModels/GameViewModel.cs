@@ -93,9 +93,7 @@ namespace Talsalor.ViewModels
                 // caller.
                 if (settings.Contains(ConfigSettingsKeys.games))
                 {
-                    var url = settings.Get<string>(ConfigSettingsKeys.games, "");
-                    
-                    k_jsonURL = url;
+                    k_jsonURL = settings.Get<string>(ConfigSettingsKeys.games, "");
                 }
                 else
                 {
@@ -123,7 +121,7 @@ namespace Talsalor.ViewModels
                 // Runs with the cached file's local path. The file holds compressed JSON whose
                 // list sits under "candidates". If the file is absent, Games keeps its current
                 // value.
-                Action<string> ss = (string s) =>
+                Action<string> onDownloaded = (string s) =>
                 {
                     var fileStore = MvxFileStoreHelper.SafeGetFileStore();
 
@@ -140,13 +138,13 @@ namespace Talsalor.ViewModels
                 };
 
                 // On a download failure the lists show empty instead of keeping stale data.
-                Action<Exception> es = (Exception e) =>
+                Action<Exception> onDownloadFailed = (Exception e) =>
                 {
                     Games = new List<Game>();
                     logger.Error(e.Message, new[] {e});
                 };
 				
-				downloader.RequestLocalFilePath(k_jsonURL, ss, es);
+				downloader.RequestLocalFilePath(k_jsonURL, onDownloaded, onDownloadFailed);
 
                 logger.Debug("Got Supported Games!");
             }

@@ -55,8 +55,7 @@ namespace Talsalor.ViewModels
             logger.Debug("ENTER:LoadingViewModel.Start");
             if (IsConnected())
             {
-                var isRemoteReachable = await IsRemoteReachable();
-                if (isRemoteReachable)
+                if (await IsRemoteReachable())
                 {
                     PerformAuthentication();
                 }
@@ -103,8 +102,7 @@ namespace Talsalor.ViewModels
             var isRemoteReachable = false;
             while (!isRemoteReachable)
             {
-                var remote = await IsRemoteReachable();
-                if (!remote)
+                if (!await IsRemoteReachable())
                 {
                     ShowFailToast();
                 }

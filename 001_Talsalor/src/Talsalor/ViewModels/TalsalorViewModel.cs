@@ -55,11 +55,10 @@ namespace Talsalor.ViewModels
 				the 'setter' value. Also note that we've had to de-reference the Expression object, because we need to get at the property that is represented by 'property'
 				Ie. because 'property' is of type Expression<Func<....> not of type PropertyInfo.
 			*/
-			LambdaExpression eex = property;
 			// The lambda body must be a direct property access like vm => vm.First; anything else
-			// makes te null.
-			MemberExpression te = eex.Body as MemberExpression;
-			var prop = te.Member as PropertyInfo;
+			// makes member null.
+			MemberExpression member = property.Body as MemberExpression;
+			var prop = member.Member as PropertyInfo;
 
 			if (fireIfReady) // if the property is already ready, then fire it off
 			{
@@ -73,7 +72,7 @@ namespace Talsalor.ViewModels
 			// then hook it up for the propertychanged event so that we are notified of any future changes
 			PropertyChanged += (s, e) =>
 			{
-				if (e.PropertyName == te.Member.Name)
+				if (e.PropertyName == member.Member.Name)
 				{
 					var propVal = prop.GetValue(s);
 					action((T)propVal);

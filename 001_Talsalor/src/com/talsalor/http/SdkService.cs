@@ -88,10 +88,7 @@ namespace com.talsalor.http
             try
             {
                 Tuple<int, string> result = await Client.Get(BasePath + "/accounts", email, password);
-                string r = result.Item2;
-                Account accountTemp = JsonConvert.DeserializeObject<Account>(r);
-
-                return accountTemp;
+                return JsonConvert.DeserializeObject<Account>(result.Item2);
             }
             catch (Exception e)
             {
@@ -236,10 +233,7 @@ email, password);
                 {
                     Tuple<int, string> result = await impl.Client.Get(impl.BasePath + "/parent/" +
                         parentId.ToString() + "/child/" + childId.ToString() + "/limit/" + limitId.ToString(), email, password);
-                    string r = result.Item2;
-                    Limit limitTemp = JsonConvert.DeserializeObject<Limit>(r);
-
-                    return limitTemp;
+                    return JsonConvert.DeserializeObject<Limit>(result.Item2);
                 }
                 catch
                 {
@@ -256,11 +250,7 @@ email, password);
 
                     Tuple<int, string> result = await impl.Client.Get(api,
                         email, password);
-                    string transactionHistoryString = result.Item2;
-                    var transactionHistoryList = 
-                        JsonConvert.DeserializeObject<List<Talsalor.ViewModels.Transaction>>(transactionHistoryString);
-
-                    return transactionHistoryList;
+                    return JsonConvert.DeserializeObject<List<Talsalor.ViewModels.Transaction>>(result.Item2);
                 }
                 catch (Exception e)
                 {

@@ -35,7 +35,7 @@ namespace com.talsalor.http.signature
             throw new Exception("Unsupported Operation");
         }
 
-        protected string getStringToSign(string[] headerList, HttpResponseMessage request)
+        protected string getStringToSign(string[] headerList, HttpResponseMessage response)
         {
             throw new Exception("Unsupported Operation");
         }
