@@ -501,7 +501,7 @@ namespace Talsalor.Droid.Views
 			TextView parentName = FindViewById<TextView>(Resource.Id.name_text),
 			parentEmail = FindViewById<TextView>(Resource.Id.email_text);
 
-			IfExpr(x => (int)x >= 21, () => 
+			IfExpr(x => x >= BuildVersionCodes.Lollipop, () => 
 			{
 				drawer.SetStatusBarBackgroundColor(Resources.GetColor(Resource.Color.menucolorprimarydark).ToArgb());
 			});
@@ -516,7 +516,7 @@ namespace Talsalor.Droid.Views
 			delegate(object s, ActionBarDrawerEventArgs e) {
 				// State 2 is the drawer settling, so the keyboard is dropped as soon as the drawer
 				// starts to move.
-				if (e.NewState == 2)
+				if (e.NewState == DrawerLayout.StateSettling)
 				{
 					InputMethodManager inputmgr = (InputMethodManager)GetSystemService(Android.Content.Context.InputMethodService);
 					inputmgr.HideSoftInputFromWindow(drawer.WindowToken, HideSoftInputFlags.NotAlways);
@@ -539,14 +539,14 @@ namespace Talsalor.Droid.Views
 			this.Bindings.Bind(menuList).For(x => x.ItemClick).To<AccountHomeViewModel>( x => x.SelectMenuItemCommand );
 			this.Bindings.Apply();
 			
-			var sdk = Mvx.Resolve<IIoCProvider>();
+			var iocProvider = Mvx.Resolve<IIoCProvider>();
 			
 			// Fragment types carrying MenuItemAttribute are mapped to their menu item; the first
 			// attribute wins, and two types on one item make ToDictionary throw.
 			if (ViewMappings == null)
 			{
 				ViewMappings = 
-					sdk.ResolveImplementors<IMvxFragmentView>()
+					iocProvider.ResolveImplementors<IMvxFragmentView>()
 						.Where(x => x.CustomAttributes.Any( y => y.AttributeType.IsAssignableFrom(typeof(MenuItemAttribute))))
 							.Select( x => new { Type = x, MenuItem = (x.GetCustomAttributes(typeof(MenuItemAttribute), true)[0] as MenuItemAttribute).MenuItem })
 								.ToDictionary( x => x.MenuItem, x => x.Type );
@@ -622,9 +622,9 @@ namespace Talsalor.Droid.Views
                     glow.Visibility = ViewStates.Invisible;
                     View menuOverlay = LayoutInflater.Inflate(Resource.Layout.AccountHomeCoachMarks, null);
 
-                    var glow2 = menuOverlay.FindViewById<LinearPassthrough>(Resource.Id.menu_coachmarks);
+                    var menuCoachMarks = menuOverlay.FindViewById<LinearPassthrough>(Resource.Id.menu_coachmarks);
 
-                    glow2.Touched += (aS, aE) =>
+                    menuCoachMarks.Touched += (aS, aE) =>
                     {
                         if (aE.View is Transparent)
                         {
@@ -688,13 +688,13 @@ namespace Talsalor.Droid.Views
     private MvxListView menuList;
 
 
-        private void NavigateViaUri(Android.Net.Uri dlt)
+        private void NavigateViaUri(Android.Net.Uri deepLink)
 		{
 			var target = ViewModel.MenuItems[0];
 			Dictionary<string, string> param = null;
 			
 			var targetOverride = 
-				ViewModel.MenuItems.Where( x => x.MenuItem.ToString().Equals(dlt.Host, StringComparison.InvariantCultureIgnoreCase))
+				ViewModel.MenuItems.Where( x => x.MenuItem.ToString().Equals(deepLink.Host, StringComparison.InvariantCultureIgnoreCase))
 					.FirstOrDefault();
 			
 			if (targetOverride != null)
@@ -702,10 +702,10 @@ namespace Talsalor.Droid.Views
 				target = targetOverride;
 			}
 
-			if (!string.IsNullOrEmpty(dlt.Query))
+			if (!string.IsNullOrEmpty(deepLink.Query))
 			{
 				param = new Dictionary<string, string>();
-				var query = dlt.Query.StartsWith("?") ? dlt.Query.Substring(1) : dlt.Query;
+				var query = deepLink.Query.StartsWith("?") ? deepLink.Query.Substring(1) : deepLink.Query;
 
 				// Pairs without '=' are skipped. Text after a second '=' is dropped, a repeated
 				// key keeps its last value, and nothing is URL-decoded.
@@ -733,9 +733,7 @@ namespace Talsalor.Droid.Views
 			var current = SupportFragmentManager.FindFragmentById(Resource.Id.fragmentview);
 			if (current != null && current is IDirty && !handlingDirty)
 			{
-				bool isDirty = (current as IDirty).IsDirty;
-				
-				if (isDirty)
+				if ((current as IDirty).IsDirty)
 				{
 					handlingDirty = true;
 					
@@ -837,7 +835,7 @@ namespace Talsalor.Droid.Views
 			{
 				var val = map.Get("dummyData");
 				ViewModel.MenuItems.First( x => x.MenuItem == MenuItem.TroubleTicket).Parameters =
-					new { dummyData = (string)val.ToString() };
+					new { dummyData = val.ToString() };
 			}
 		}
 		

@@ -67,10 +67,8 @@ namespace Talsalor.Droid.Views
 					var height = location[1] + broughtBy.Height - StatusBarHeight;
 					if (coach_top.LayoutParameters.Height == height)
 						return;
-					var bb = new Android.Widget.LinearLayout.LayoutParams(
+                    coach_top.LayoutParameters = new Android.Widget.LinearLayout.LayoutParams(
 						new Android.Views.ViewGroup.LayoutParams(coach_top.Width, height));
-					
-                    coach_top.LayoutParameters = bb;
                 };
             }
 

@@ -17,14 +17,14 @@ namespace Talsalor.Droid.Views
         public void Trigger(Java.Lang.Object p0)
         {
             // DoNotRegister wraps the Java handle without adding it to the managed peer registry.
-            var pe = Java.Lang.Object.GetObject<FeedUpdatedEvent>(p0.Handle, Android.Runtime.JniHandleOwnership.DoNotRegister);
+            var feedEvent = Java.Lang.Object.GetObject<FeedUpdatedEvent>(p0.Handle, Android.Runtime.JniHandleOwnership.DoNotRegister);
 
-            if (pe != null)
+            if (feedEvent != null)
             {
                 // The count is read here and only the assignment is marshalled to the UI thread,
                 // since Trigger may run on another thread.
-                var unreadCount = pe.UnreadCardCount;
-                ((Activity)parent).RunOnUiThread(() => parent.UnreadCount = unreadCount);
+                var unreadCount = feedEvent.UnreadCardCount;
+                parent.RunOnUiThread(() => parent.UnreadCount = unreadCount);
             }
         }
     }

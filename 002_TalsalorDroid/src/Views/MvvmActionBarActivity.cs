@@ -120,8 +120,7 @@ namespace Talsalor.Droid.Views
       Action doBack = () => {
         foreach (ActivityAttribute activityAttribute in GetType().GetCustomAttributes(typeof(ActivityAttribute), true).Cast<ActivityAttribute>())
         {
-          Type parent = activityAttribute.ParentActivity;
-          PerformGotoParent (parent);
+          PerformGotoParent (activityAttribute.ParentActivity);
         }
       };
 

@@ -22,7 +22,7 @@ namespace Talsalor.Droid.Views
 		{
 			// Raised before base.OnAttach, with the fragment's Activity property rather than the
 			// activity argument.
-			AttachCalled.Raise(this, (Activity)this.Activity);
+			AttachCalled.Raise(this, this.Activity);
 			base.OnAttach (activity);
 		}
 

@@ -51,9 +51,9 @@ namespace Talsalor.Droid.Views
         /// <summary>
         /// The click is forwarded unchanged, so the Appboy base handles card taps.
         /// </summary>
-        public override void OnListItemClick(Android.Widget.ListView lValue, Android.Views.View vValue, int position, long idValue)
+        public override void OnListItemClick(Android.Widget.ListView l, Android.Views.View v, int position, long id)
         {
-            base.OnListItemClick(lValue, vValue, position, idValue);
+            base.OnListItemClick(l, v, position, id);
 
         }
 	}

@@ -43,8 +43,8 @@ namespace Talsalor.Droid.Views
 
             var emailText = FindViewById<EditText>(Resource.Id.emailText);
 
-            var loginButton = FindViewById<Button>(Resource.Id.resetPasswordButton);
-            Bindings.Bind(loginButton).To((ResetPasswordViewModel x) => x.ResetPasswordCommand);
+            var resetPasswordButton = FindViewById<Button>(Resource.Id.resetPasswordButton);
+            Bindings.Bind(resetPasswordButton).To((ResetPasswordViewModel x) => x.ResetPasswordCommand);
 
             Bindings.Apply();
 
@@ -63,13 +63,11 @@ namespace Talsalor.Droid.Views
             // The error text is fetched once and reused on each Email change.
             var emailErrmsg = Resources.GetString(Resource.String.loginErrorInvalidEmail);
 
-            ((MvxNotifyPropertyChanged)ViewModel).PropertyChanged += (s,e) => 
+            ViewModel.PropertyChanged += (s,e) => 
                 {
                     // Only Email changes are handled. The error hint is set when the address is
                     // invalid and is never cleared here.
-                    var propName = e.PropertyName;
-
-                    switch (propName)
+                    switch (e.PropertyName)
                     {
                         case "Email":
                             if(!ViewModel.EmailValid) emailFloatingError.setHint(emailErrmsg, false);

@@ -73,9 +73,7 @@ namespace Talsalor.Droid.Views
         colors[position] = fragment.ColorConfig;
 
         if (position == 0 && firstTime) {
-          var config = fragment.ColorConfig;
-
-          (activity as SecondWalkthroughView).SetColorsFromConfig(config);
+          (activity as SecondWalkthroughView).SetColorsFromConfig(fragment.ColorConfig);
 
           firstTime = false;
         }

@@ -88,23 +88,23 @@ namespace Talsalor.Droid.Views
 					period_name.Text = "Day Total";
 					// A new adapter is built on every switch because each period formats item
 					// dates differently.
-					var adapter0 = new TransactionItemAdapter(Activity, BindingContext, "t");
-					adapter0.ItemsSource = ViewModel.TodaysTransactions;
-					list.Adapter = adapter0;
+					var dayAdapter = new TransactionItemAdapter(Activity, BindingContext, "t");
+					dayAdapter.ItemsSource = ViewModel.TodaysTransactions;
+					list.Adapter = dayAdapter;
 					break;
 				case 1:
 					dollar_total.Text = ViewModel.ThisWeeksTransactions.Sum(x => x.Amount).ToString("C");
 					period_name.Text = "Week Total";
-					var adapter1 = new TransactionItemAdapter(Activity, BindingContext, "dddd");
-					adapter1.ItemsSource = ViewModel.ThisWeeksTransactions;
-					list.Adapter = adapter1;
+					var weekAdapter = new TransactionItemAdapter(Activity, BindingContext, "dddd");
+					weekAdapter.ItemsSource = ViewModel.ThisWeeksTransactions;
+					list.Adapter = weekAdapter;
 					break;
 				case 2:
 					dollar_total.Text = ViewModel.ThisMonthsTransactions.Sum(x => x.Amount).ToString("C");
 					period_name.Text = "Month Total";
-					var adapter2 = new TransactionItemAdapter(Activity, BindingContext, "ddddd, MMM dd");
-					adapter2.ItemsSource = ViewModel.ThisMonthsTransactions;
-					list.Adapter = adapter2;
+					var monthAdapter = new TransactionItemAdapter(Activity, BindingContext, "ddddd, MMM dd");
+					monthAdapter.ItemsSource = ViewModel.ThisMonthsTransactions;
+					list.Adapter = monthAdapter;
 					break;
 				}
 

@@ -68,8 +68,8 @@ namespace Talsalor.Droid.Views
 			this.amount = view.FindViewById<EditText>(Resource.Id.textField1);
 			var periods = view.FindViewById<MvxSpinner>(Resource.Id.periodSpinner);
 			var currencies = view.FindViewById<MvxSpinner>(Resource.Id.currencySpinner);
-			var Button = view.FindViewById<Button> (Resource.Id.signingupbutton);
-			var ProgressBar = view.FindViewById<ProgressBar> (Resource.Id.setAllowanceProgress);
+			var setAllowanceButton = view.FindViewById<Button> (Resource.Id.signingupbutton);
+			var progressBar = view.FindViewById<ProgressBar> (Resource.Id.setAllowanceProgress);
 
 			if (ViewModel.IsSignup)
 			{
@@ -79,7 +79,7 @@ namespace Talsalor.Droid.Views
 			}
 			else
 			{
-				Button.Text = "Save";
+				setAllowanceButton.Text = "Save";
 			}
 
 			ViewModel.AllowanceEvent += (s, e) =>
@@ -119,8 +119,8 @@ namespace Talsalor.Droid.Views
 			// The amount is an integer in the view model and text in the field, so the converter
 			// translates both ways.
 			Bindings.Bind(amount).For (x => x.Text).To ((UpdateAllowanceViewModel vm) => vm.Amount).WithConversion(new IntToStringConverter(), null);
-			Bindings.Bind(Button).To((UpdateAllowanceViewModel vm) => vm.SetAllowanceCommand);
-			Bindings.Bind(ProgressBar).For(x => x.Visibility).To((UpdateAllowanceViewModel vm) => vm.InFlight);
+			Bindings.Bind(setAllowanceButton).To((UpdateAllowanceViewModel vm) => vm.SetAllowanceCommand);
+			Bindings.Bind(progressBar).For(x => x.Visibility).To((UpdateAllowanceViewModel vm) => vm.InFlight);
 			// A binding failure is logged and the form is still shown with whatever bindings
 			// applied.
 			try

@@ -134,7 +134,7 @@ namespace Talsalor.Droid.Views.Fragments
             Drawable drawable = backdrop.Drawable;
             if (drawable is BitmapDrawable)
             {
-                Java.Lang.Object obj = (Java.Lang.Object)backdrop.Drawable;
+                Java.Lang.Object obj = backdrop.Drawable;
                 var bitmapDrawable = obj as BitmapDrawable;
 
                 Bitmap bitmap = bitmapDrawable.Bitmap;
@@ -236,25 +236,25 @@ namespace Talsalor.Droid.Views.Fragments
                 return colorConfig;
             }
         }
-        public SecondWalkthroughFragment(int index, int contentId, int imageId, int bg, int hl, int n, int leftArrow, int rightArrow) :
-            base(index, contentId, imageId, bg, type: WalkthroughType.secondWalkthrough)
+        public SecondWalkthroughFragment(int index, int contentId, int imageId, int barBackground, int highlights, int normal, int leftArrow, int rightArrow) :
+            base(index, contentId, imageId, barBackground, type: WalkthroughType.secondWalkthrough)
         {
-            // Handlers run in subscription order, so this follows the base handler, and bg is
+            // Handlers run in subscription order, so this follows the base handler, and barBackground is
             // resolved twice: once for Color, once here.
             Initialize += (sender, e) =>
             {
                 colorConfig = new ColorConfig()
                 {
-                    BarBackground = C(bg),
-                    Highlights = C(hl),
-                    Normal = C(n),
+                    BarBackground = GetColor(barBackground),
+                    Highlights = GetColor(highlights),
+                    Normal = GetColor(normal),
                     LeftArrow = leftArrow,
                     RightArrow = rightArrow
                 };
             };
         }
 
-        public Color C (int resId)
+        public Color GetColor (int resId)
         {
             return Resources.GetColor (resId);
         }
