@@ -25,7 +25,7 @@ namespace Talsalor.Droid
 
 		protected override void OnScrollChanged(int l, int t, int oldl, int oldt)
 		{
-			var view = (View)GetChildAt(ChildCount - 1);
+			var view = GetChildAt(ChildCount - 1);
 
 			// The child's bottom is in this view's coordinates, so its top margin and the top
 			// padding are already in it. For example, a child with Bottom 1500, Height 1000 and

@@ -121,18 +121,18 @@ namespace Talsalor.Droid
 			{
 				// Each added assembly is searched for custom view types, so those types can be
 				// used by name in layouts; several of these types may share one assembly.
-				var lp = base.AndroidViewAssemblies;
-				lp.Add(typeof(SoloTabWidget).Assembly);
-				lp.Add(typeof(LinearPassthrough).Assembly);
-				lp.Add(typeof(FramePassthrough).Assembly);
-				lp.Add(typeof(Opaque).Assembly);
-				lp.Add(typeof(PassthroughImage).Assembly);
-				lp.Add(typeof(Passthrough).Assembly);
-				lp.Add(typeof(Transparent).Assembly);
-				lp.Add(typeof(global::Android.Support.V7.Widget.Toolbar).Assembly);
-				lp.Add(typeof(DrawerLayout).Assembly);
+				var assemblies = base.AndroidViewAssemblies;
+				assemblies.Add(typeof(SoloTabWidget).Assembly);
+				assemblies.Add(typeof(LinearPassthrough).Assembly);
+				assemblies.Add(typeof(FramePassthrough).Assembly);
+				assemblies.Add(typeof(Opaque).Assembly);
+				assemblies.Add(typeof(PassthroughImage).Assembly);
+				assemblies.Add(typeof(Passthrough).Assembly);
+				assemblies.Add(typeof(Transparent).Assembly);
+				assemblies.Add(typeof(global::Android.Support.V7.Widget.Toolbar).Assembly);
+				assemblies.Add(typeof(DrawerLayout).Assembly);
 
-				return lp;
+				return assemblies;
 			}
 		}
 
@@ -169,8 +169,7 @@ namespace Talsalor.Droid
 			new AndroidRegistry().Register(builder);
 			AppDomainWrapper.Instance = new AppDomainWrapperInstance();
 
-			var container = builder.Build();
-			return new AutofacMvxIocProvider(container);
+			return new AutofacMvxIocProvider(builder.Build());
 		}
 
 		protected override IMvxAndroidViewPresenter CreateViewPresenter()

@@ -85,8 +85,7 @@ namespace Talsalor.Droid.Components
 		{
 			DisplayMetrics metrics = context.Resources.DisplayMetrics;
 			// DensityMedium is 160, so 300 px at 480 dpi gives 300 / 3 = 100 dp.
-			float dp = px / (float)((int)metrics.DensityDpi / (float)DisplayMetrics.DensityMedium);
-			return dp;
+			return px / ((int)metrics.DensityDpi / (float)DisplayMetrics.DensityMedium);
 		}
 
         protected override void OnAttachedToWindow()

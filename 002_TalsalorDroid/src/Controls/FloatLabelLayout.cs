@@ -51,12 +51,12 @@ namespace Talsalor.Droid.Controls
             Orientation = Android.Widget.Orientation.Vertical;
             TypedArray attributes = context.ObtainStyledAttributes (attrs, Resource.Styleable.FloatLabelLayout);
 
-            int paddingLeft = attributes.GetDimensionPixelSize (1, (int)dipsToPix (DEFAULT_LABEL_PADDING_LEFT));
-            int paddingTop = attributes.GetDimensionPixelSize (3, (int)dipsToPix (DEFAULT_LABEL_PADDING_TOP));
-            int paddingRight = attributes.GetDimensionPixelSize (2, (int)dipsToPix (DEFAULT_LABEL_PADDING_RIGHT));
-            int paddingBottom = attributes.GetDimensionPixelSize (4, (int)dipsToPix (DEFAULT_LABEL_PADDING_BOTTOM));
+            int paddingLeft = attributes.GetDimensionPixelSize (Resource.Styleable.FloatLabelLayout_floatLabelPaddingLeft, dipsToPix (DEFAULT_LABEL_PADDING_LEFT));
+            int paddingTop = attributes.GetDimensionPixelSize (Resource.Styleable.FloatLabelLayout_floatLabelPaddingTop, dipsToPix (DEFAULT_LABEL_PADDING_TOP));
+            int paddingRight = attributes.GetDimensionPixelSize (Resource.Styleable.FloatLabelLayout_floatLabelPaddingRight, dipsToPix (DEFAULT_LABEL_PADDING_RIGHT));
+            int paddingBottom = attributes.GetDimensionPixelSize (Resource.Styleable.FloatLabelLayout_floatLabelPaddingBottom, dipsToPix (DEFAULT_LABEL_PADDING_BOTTOM));
 
-            mHint = attributes.GetText (5);
+            mHint = attributes.GetText (Resource.Styleable.FloatLabelLayout_floatLabelHint);
             mLabel = new TextView (context);
             mLabel.SetPadding (paddingLeft, paddingTop, paddingRight, paddingBottom);
             mLabel.Visibility = Android.Views.ViewStates.Invisible;
@@ -64,10 +64,10 @@ namespace Talsalor.Droid.Controls
             ViewCompat.SetPivotX (mLabel, 0);
             ViewCompat.SetPivotY (mLabel, 0);
 
-            mLabel.SetTextAppearance (context, attributes.GetResourceId (0, Android.Resource.Style.TextAppearanceSmall));
+            mLabel.SetTextAppearance (context, attributes.GetResourceId (Resource.Styleable.FloatLabelLayout_floatLabelTextAppearance, Android.Resource.Style.TextAppearanceSmall));
             attributes.Recycle ();
 
-            mInterpolator = AnimationUtils.LoadInterpolator (context, (int)Build.VERSION.SdkInt >= 21 ? Android.Resource.Interpolator.FastOutSlowIn : Android.Resource.Animation.DecelerateInterpolator);
+            mInterpolator = AnimationUtils.LoadInterpolator (context, Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop ? Android.Resource.Interpolator.FastOutSlowIn : Android.Resource.Animation.DecelerateInterpolator);
         }
 
         public override void AddView (Android.Views.View child, int index, ViewGroup.LayoutParams @params)
@@ -76,7 +76,7 @@ namespace Talsalor.Droid.Controls
             {
                 SetEditText ((EditText)child);
                 base.AddView (child, index, @params);
-                base.AddView (mLabel, (int)LayoutParams.WrapContent, (int)LayoutParams.WrapContent);
+                base.AddView (mLabel, LayoutParams.WrapContent, LayoutParams.WrapContent);
             }
             else
             {
@@ -232,7 +232,6 @@ namespace Talsalor.Droid.Controls
                 ViewCompat.SetTranslationY(mLabel, 0);
                 ViewCompat.SetAlpha(mLabel, 1f);
 
-                var listener = new ViewPropertyAnimatorListenerAdapter();
                 ViewCompat.Animate(mLabel)
                     .TranslationY(-mLabel.Height)
                     .Alpha(0)

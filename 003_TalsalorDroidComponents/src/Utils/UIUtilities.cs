@@ -42,7 +42,7 @@ namespace Talsalor.Droid.Components.Utils
 			// Both shapes are mutated, so setting their colours changes neither the resource's
 			// shared state nor each other.
 			GradientDrawable shape = (GradientDrawable)ctx.CompatDrawable(Resource.Drawable.badge).Mutate();
-			GradientDrawable shapePressed = (GradientDrawable)((Drawable)shape).GetConstantState().NewDrawable().Mutate();
+			GradientDrawable shapePressed = (GradientDrawable)shape.GetConstantState().NewDrawable().Mutate();
 			shape.SetColor(mColor);
 			shapePressed.SetColor(mColorPressed);
 			// -1 means no radius was set, so the radius from the resource is kept.
@@ -67,7 +67,7 @@ namespace Talsalor.Droid.Components.Utils
 			try
 			{
 				// Below API 21 the themed GetDrawable overload is not available.
-				if ((int)Build.VERSION.SdkInt < 21)
+				if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
 				{
 					drawable = c.Resources.GetDrawable(drawableRes);
 				}

@@ -433,13 +433,6 @@ namespace Android.Support.V4.View
 		void OnAnimationStart(View view);
 	}
 
-	public class ViewPropertyAnimatorListenerAdapter : Java.Lang.Object, IViewPropertyAnimatorListener
-	{
-		public virtual void OnAnimationCancel(View view) { }
-		public virtual void OnAnimationEnd(View view) { }
-		public virtual void OnAnimationStart(View view) { }
-	}
-
 	/// <summary>Start applies the end values at once and tells the listener it started and ended.</summary>
 	public sealed class ViewPropertyAnimatorCompat : Java.Lang.Object
 	{
