@@ -56,13 +56,13 @@ namespace Talsalor.Droid
 
 			var valueToDecrypt = Convert.FromBase64String(value);
 
-			byte[] encryptedStream;
+			byte[] decrypted;
 			using (var transform = algorithm.CreateDecryptor(algorithm.Key, algorithm.IV))
 			{
-				encryptedStream = InMemoryCrypt(valueToDecrypt, transform);
+				decrypted = InMemoryCrypt(valueToDecrypt, transform);
 			}
 
-			return Encoding.UTF8.GetString(encryptedStream);
+			return Encoding.UTF8.GetString(decrypted);
 		}
 
 		static byte[] InMemoryCrypt(byte[] data, ICryptoTransform transform)
@@ -85,13 +85,13 @@ namespace Talsalor.Droid
 		static RijndaelManaged GetAlgorithm()
 		{
 			// Get key
-			var phaser = new Rfc2898DeriveBytes(encryptionPassword, salt);
+			var keyDerivation = new Rfc2898DeriveBytes(encryptionPassword, salt);
 
 			var algorithm = new RijndaelManaged();
 			var numBytes = algorithm.KeySize / 8;
 			var blockBytes = algorithm.BlockSize / 8;
-			algorithm.Key = phaser.GetBytes(numBytes);
-			algorithm.IV = phaser.GetBytes(blockBytes);
+			algorithm.Key = keyDerivation.GetBytes(numBytes);
+			algorithm.IV = keyDerivation.GetBytes(blockBytes);
 
 			return algorithm;
 		}

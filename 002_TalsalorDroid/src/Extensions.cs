@@ -93,9 +93,9 @@ namespace Talsalor.Droid
 			// size.
 			v.LayoutParameters.Height = 0;
 			v.Visibility = ViewStates.Visible;
-			var a = new RevealAnimation(v, targetHeight);
-			a.Duration = (int) (targetHeight/v.Context.Resources.DisplayMetrics.Density);
-			v.StartAnimation(a);
+			var anim = new RevealAnimation(v, targetHeight);
+			anim.Duration = (int) (targetHeight/v.Context.Resources.DisplayMetrics.Density);
+			v.StartAnimation(anim);
 		}
 
 		public class CollapseAnimation : Animation

@@ -133,9 +133,9 @@ namespace Talsalor.Droid
 			dtjc.CanConvert(typeof(string));
 		}
 
-		public void Include(MvxEnumJsonConverter dtjc)
+		public void Include(MvxEnumJsonConverter ejc)
 		{
-			dtjc.CanConvert(typeof(string));
+			ejc.CanConvert(typeof(string));
 		}
 
 		public void Include(IKey key)
@@ -149,7 +149,7 @@ namespace Talsalor.Droid
 		/// </summary>
 		public void Include(Acr.Settings.ISettings settings)
 		{
-			var signViewModel = new ViewModels.WalkthroughViewModel(settings);
+			var walkthroughViewModel = new ViewModels.WalkthroughViewModel(settings);
 			var sdk = new SdkService(new Key(), settings, new Droid.Startup.ProxyProvider());
 			var firstViewModel = new ViewModels.FirstViewModel(null,new CurrencyService(),sdk);
 			var loadingViewModel = new ViewModels.LoadingViewModel(null, null, null);

@@ -76,11 +76,11 @@ namespace Talsalor.Droid.Components
 					.Where(c => c.Visibility == ViewStates.Visible)
 					.Where(c =>
 					{
-						var parentX = parentLeft + c.Left;
-						var parentY = parentTop + c.Top;
-						var parentX2 = parentLeft + c.Right;
-						var parentY2 = parentTop + c.Bottom;
-						return parentX <= x && parentY <= y && parentX2 >= x && parentY2 >= y;
+						var left = parentLeft + c.Left;
+						var top = parentTop + c.Top;
+						var right = parentLeft + c.Right;
+						var bottom = parentTop + c.Bottom;
+						return left <= x && top <= y && right >= x && bottom >= y;
 					})
 					.Select(c => c)
 					.FirstOrDefault();
@@ -101,7 +101,7 @@ namespace Talsalor.Droid.Components
 
 			// By default a touch is consumed only when the target is an ICoachMark reporting
 			// Opaque.
-			var hot = (target as ICoachMark)?.Opaque ?? false;
+			var opaque = (target as ICoachMark)?.Opaque ?? false;
 
 			// With CapturePassthrough set, handlers are raised even when nothing was hit, with a
 			// null View.
@@ -110,11 +110,11 @@ namespace Talsalor.Droid.Components
 				var args = new TargetEventArgs(target, e.Action);
 				Console.WriteLine("Touched: {0}", target);
 				Touched(this, args);
-				// A handler can override consumption through Handled. Null falls back to hot.
-				return args.Handled.GetValueOrDefault(hot);
+				// A handler can override consumption through Handled. Null falls back to opaque.
+				return args.Handled.GetValueOrDefault(opaque);
 			}
 
-			return hot;
+			return opaque;
 		}
 
 		public override void AddView(View child)

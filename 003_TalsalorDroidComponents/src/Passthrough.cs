@@ -69,11 +69,11 @@ namespace Talsalor.Droid.Components
 					.Where(c => c.Visibility == ViewStates.Visible)
 					.Where(c =>
 					{
-						var parentX = parentLeft + c.Left;
-						var parentY = parentTop + c.Top;
-						var parentX2 = parentLeft + c.Right;
-						var parentY2 = parentTop + c.Bottom;
-						return parentX <= x && parentY <= y && parentX2 >= x && parentY2 >= y;
+						var left = parentLeft + c.Left;
+						var top = parentTop + c.Top;
+						var right = parentLeft + c.Right;
+						var bottom = parentTop + c.Bottom;
+						return left <= x && top <= y && right >= x && bottom >= y;
 					})
 					.Select(c => c)
 					.FirstOrDefault();
@@ -93,17 +93,17 @@ namespace Talsalor.Droid.Components
 
 
 			// The touch is consumed by default only for an Opaque coach mark.
-			var hot = (target as ICoachMark)?.Opaque ?? false;
+			var opaque = (target as ICoachMark)?.Opaque ?? false;
 
 			if (Touched != null && target != null)
 			{
 				var args = new TargetEventArgs(target, e.Action);
 				Touched(this, args);
 				// A Handled left null keeps the default.
-				return args.Handled.GetValueOrDefault(hot);
+				return args.Handled.GetValueOrDefault(opaque);
 			}
 
-			return hot;
+			return opaque;
 		}
 
 		public override void AddView(View child)

@@ -79,9 +79,9 @@ namespace Talsalor.Droid.AnalyticsUtils {
                 throw new InvalidCastException();        
         }
         
-        public static implicit operator AnalyticEventsIndex(AnalyticEvents interval)
+        public static implicit operator AnalyticEventsIndex(AnalyticEvents analyticEvent)
         {
-            return (AnalyticEventsIndex)InstanceByIndex.First(x => x.Value == interval).Key; 
+            return (AnalyticEventsIndex)InstanceByIndex.First(x => x.Value == analyticEvent).Key; 
         }
 
     }

@@ -16,12 +16,12 @@ namespace Talsalor.Droid.MvvmCross
 	/// </summary>
 	public class ParentAppViewPresenter : MvxAndroidViewPresenter, ICustomPresenter
    {
-	    Dictionary<Type, IFragmentHost> _dictionary = new Dictionary<Type, IFragmentHost>();
+	    Dictionary<Type, IFragmentHost> _hosts = new Dictionary<Type, IFragmentHost>();
 		public override void Show (Cirrious.MvvmCross.ViewModels.MvxViewModelRequest request)
 		{
             IFragmentHost host;
             // With no host, or a host that returns false, the base presenter handles the request.
-            if(_dictionary.TryGetValue(request.ViewModelType, out host) && host.Show(request)) {
+            if(_hosts.TryGetValue(request.ViewModelType, out host) && host.Show(request)) {
                 return;
             }
 
@@ -31,7 +31,7 @@ namespace Talsalor.Droid.MvvmCross
         public void Register(Type viewModelType, IFragmentHost host)
         {
             // Registering a type again replaces its earlier host.
-            _dictionary[viewModelType] = host;
+            _hosts[viewModelType] = host;
         }
 			
     }

@@ -16,12 +16,12 @@ namespace Talsalor.Droid.Services
 				var context = Android.App.Application.Context;
                 // The package name is fixed here. If it differs from the installed app's package,
                 // the lookup throws.
-                var result = context.PackageManager.GetPackageInfo("com.talsalor.parentapp", 0);
+                var packageInfo = context.PackageManager.GetPackageInfo("com.talsalor.parentapp", 0);
                 return new SystemInfo
                 {
                     Platform = PlatformType.ANDROID,
                     PlatformVersion = Android.OS.Build.VERSION.Release,
-                    AppVersion = result.VersionName
+                    AppVersion = packageInfo.VersionName
                 };
 			}
 		}
