@@ -84,16 +84,16 @@ namespace TalsalorServer
                     {
                         if (r.Method == "CONNECT")
                         {
-                            var hp = r.Target.Split(':');
-                            if (tunnel != null || hp.Length != 2 || Array.IndexOf(Hosts, hp[0]) < 0 || (hp[1] != "443" && hp[1] != "80"))
+                            var hostPort = r.Target.Split(':');
+                            if (tunnel != null || hostPort.Length != 2 || Array.IndexOf(Hosts, hostPort[0]) < 0 || (hostPort[1] != "443" && hostPort[1] != "80"))
                             {
                                 Console.WriteLine("CONNECT " + r.Target + " refused");
                                 await Write(s, new Reply(502, "", "Bad Gateway"));
                                 return;
                             }
                             await s.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
-                            tunnel = hp[0];
-                            if (hp[1] == "443")
+                            tunnel = hostPort[0];
+                            if (hostPort[1] == "443")
                             {
                                 var ssl = new SslStream(s);
                                 await ssl.AuthenticateAsServerAsync(certificate);

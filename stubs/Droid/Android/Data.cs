@@ -119,7 +119,7 @@ namespace Android.Database.Sqlite
 					var cursor = new MatrixCursor(Enumerable.Range(0, r.FieldCount).Select(r.GetName).ToArray());
 					while (r.Read())
 						cursor.AddRow(Enumerable.Range(0, r.FieldCount).Select(i => r.IsDBNull(i) ? null : r.GetValue(i)).ToArray());
-					return (ICursor)cursor;
+					return cursor;
 				}
 			});
 		}

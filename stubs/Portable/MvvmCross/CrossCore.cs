@@ -156,8 +156,8 @@ namespace Cirrious.CrossCore.Plugins
     {
         public virtual void Run()
         {
-            var instance = typeof(TPluginLoader).GetProperty("Instance");
-            ((IMvxPluginLoader)(instance != null ? instance.GetValue(null) : new TPluginLoader())).EnsureLoaded();
+            var instanceProperty = typeof(TPluginLoader).GetProperty("Instance");
+            ((IMvxPluginLoader)(instanceProperty != null ? instanceProperty.GetValue(null) : new TPluginLoader())).EnsureLoaded();
         }
     }
 }
