@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Talsalor.Tests
 {
-    /// <summary>The jobs of the app, from its launcher on the device stand-in, against the server stand-in.</summary>
+    /// <summary>What the app does, from its launcher on the device stand-in, against the server stand-in.</summary>
     [Collection("app")]
     public class DeviceJobsTests
     {
@@ -97,8 +97,8 @@ namespace Talsalor.Tests
         [Fact]
         public void Reset_password_checks_the_email_and_clears_the_stored_credentials()
         {
-            var d = TestApp.SignedIn();
-            d = TestApp.Start(newDevice: false);
+            TestApp.SignedIn();
+            var d = TestApp.Start(newDevice: false);
             d.Run("select menu_list 7");
             var screen = d.Run("tap signInButton", "tap resetPasswordButton", "type emailText bad", "tap resetPasswordButton");
             Assert.Contains("This e-mail address is not valid", screen);

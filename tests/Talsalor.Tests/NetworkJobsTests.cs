@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Talsalor.Tests
 {
-    /// <summary>The core's network jobs, through the classes as App registers them, against the server stand-in.</summary>
+    /// <summary>The core's network calls, through the classes as App registers them, against the server stand-in.</summary>
     [Collection("app")]
     public class NetworkJobsTests
     {

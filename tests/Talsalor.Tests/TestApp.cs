@@ -53,7 +53,7 @@ namespace Talsalor.Tests
         {
             lock (gate)
             {
-                var s = Server;
+                _ = Server;
                 if (newDevice)
                     Environment.SetEnvironmentVariable("TALSALOR_DATA", Path.Combine(Path.GetTempPath(), "talsalor-tests-" + Guid.NewGuid().ToString("N")));
                 ((ConnectivityImplementation)CrossConnectivity.Current).SetConnected(connected);
@@ -90,10 +90,10 @@ namespace Talsalor.Tests
 
         public static int FreePort()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
             return port;
         }
     }

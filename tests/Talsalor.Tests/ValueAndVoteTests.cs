@@ -40,12 +40,12 @@ namespace Talsalor.Tests
             Assert.Equal("3/4/2015", new ShortDateConverter().Convert(date, typeof(string), null, us));
             Assert.Equal(date, new ShortDateConverter { Format = "yyyy-MM-dd" }.ConvertBack("2015-03-04", typeof(DateTime), null, us));
             Assert.Equal("Total: 7", new StringFormatConverter("Total: {0}").Convert(7, typeof(string), null, us));
-            var amount = new IntToStringConverter();
-            Assert.Equal("25", amount.Convert(25, typeof(string), null, us));
-            Assert.Equal("", amount.Convert(null, typeof(string), null, us));
-            Assert.Equal(25, amount.ConvertBack("25", typeof(int?), null, us));
-            Assert.Null(amount.ConvertBack("", typeof(int?), null, us));
-            Assert.Null(amount.ConvertBack("2x", typeof(int?), null, us));
+            var intToString = new IntToStringConverter();
+            Assert.Equal("25", intToString.Convert(25, typeof(string), null, us));
+            Assert.Equal("", intToString.Convert(null, typeof(string), null, us));
+            Assert.Equal(25, intToString.ConvertBack("25", typeof(int?), null, us));
+            Assert.Null(intToString.ConvertBack("", typeof(int?), null, us));
+            Assert.Null(intToString.ConvertBack("2x", typeof(int?), null, us));
         }
     }
 }
